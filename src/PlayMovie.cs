@@ -1,0 +1,21 @@
+using UnityEngine;
+using System.Collections;
+
+public class PlayMovie : MonoBehaviour
+{
+	IEnumerator Start ()
+	{		
+		if(Screen.width < 768)
+		{
+			iPhoneUtils.PlayMovie("640_960.mp4", Color.black, iPhoneMovieControlMode.CancelOnInput);
+		}
+		else
+		{
+			iPhoneUtils.PlayMovie("768_1024.mp4", Color.black, iPhoneMovieControlMode.CancelOnInput);
+		}
+		
+		yield return null;
+		
+		Application.LoadLevel("TitleScreen");
+	}
+}
