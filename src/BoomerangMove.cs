@@ -123,7 +123,7 @@ public class BoomerangMove : MonoBehaviour
 	{
 		BoomerangSwitch.boomChanged = false;
 
-		if(GameGUI.starShotEnabled && !AchievementTracker.GetAchievementStatus(AchievementType.TEN))
+		if(StarShotManager.starShotActive && !AchievementTracker.GetAchievementStatus(AchievementType.TEN))
 		{
 			Debug.Log ("EARNED");
 				AchievementTracker.SetAchievementStatus(AchievementType.TEN,true);

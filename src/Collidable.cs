@@ -50,6 +50,7 @@ public class Collidable : MonoBehaviour {
 					AudioManager.PlayEffect("rang_break");
 					
 					if(Collectable.coinsCollected > 0) {
+						showAlert();
 						if(Collectable.collectedCoins[0] > 0) {
 							GameObject emitedParticle = Instantiate(Resources.Load("ParticleCoinLoss"), cObject.transform.position + new Vector3(0, 2, 0), Quaternion.Euler(0, 0, 0)) as GameObject;
 							// Emits one particle per token of that type, so 3 collected nCoins

@@ -201,12 +201,12 @@ public class GameGUI : MonoBehaviour
         // filling gauge effect.
         GUI.DrawTexture(new Rect(ScreenRes.ScreenWidth/1.09f - 40, ScreenRes.ScreenHeight/1.07f - 40 - scoreCurrentY.y, 80, 80), scoreCircleWhite);
 
-        if (!achievementEarned)
+        if (!NguiGameGUI.achievementEarned)
         {
             GameObject.Find("LaunchCircle").renderer.enabled = true;
 
             // The restart button is hidden while the achievements panel is up.
-            if (GUI.Button(new Rect(ScreenRes.ScreenWidth / 9 - 75, ScreenRes.ScreenHeight / 9 - 75, 150, 150), string.Empty, mainSkin.customStyles[6]) && !achievementEarned)
+            if (GUI.Button(new Rect(ScreenRes.ScreenWidth / 9 - 75, ScreenRes.ScreenHeight / 9 - 75, 150, 150), string.Empty, mainSkin.customStyles[6]) && !NguiGameGUI.achievementEarned)
             {
                 AudioManager.PlayEffect("boomerang_button");
 
@@ -228,7 +228,7 @@ public class GameGUI : MonoBehaviour
 
         // The menu button does not load a scene: it deactivates the level objects and stops time,
         // so the menu must restore both.
-        if (GUI.Button(new Rect(ScreenRes.ScreenWidth / 1.23f - 65, ScreenRes.ScreenHeight / 1.07f - 65, 130, 130), string.Empty, mainSkin.customStyles[0]) && !InGameTutorials.tutorialsEnabled && !achievementEarned)
+        if (GUI.Button(new Rect(ScreenRes.ScreenWidth / 1.23f - 65, ScreenRes.ScreenHeight / 1.07f - 65, 130, 130), string.Empty, mainSkin.customStyles[0]) && !InGameTutorials.tutorialsEnabled && !NguiGameGUI.achievementEarned)
         {
             AudioManager.PlayEffect("boomerang_button");
             //Call and set all the objects we need for menu
@@ -261,7 +261,7 @@ public class GameGUI : MonoBehaviour
         // explode boomerangs are never touched.
         if (!noCheck)
         {
-            if (starShotEnabled && !achievementEarned)
+            if (starShotEnabled && !NguiGameGUI.achievementEarned)
             {
                 if (BoomerangType.GetInstance.currentBoomerang != null && StarShotManager.GetStarShots() > 0 && BoomerangType.GetInstance.currentType != BoomerangType.BoomType.EXPLODE)
                 {
@@ -317,7 +317,7 @@ public class GameGUI : MonoBehaviour
             }
         }
 
-        if (GUI.Button(new Rect(ScreenRes.ScreenWidth/1.07f - 70, ScreenRes.ScreenHeight/1.07f - 70, 130, 130), string.Empty, mainSkin.customStyles[1]) && !InGameTutorials.tutorialsEnabled && !achievementEarned)
+        if (GUI.Button(new Rect(ScreenRes.ScreenWidth/1.07f - 70, ScreenRes.ScreenHeight/1.07f - 70, 130, 130), string.Empty, mainSkin.customStyles[1]) && !InGameTutorials.tutorialsEnabled && !NguiGameGUI.achievementEarned)
         {
             AudioManager.PlayEffect("boomerang_button");
             if (GameObject.Find("TutorialCam"))
@@ -327,17 +327,17 @@ public class GameGUI : MonoBehaviour
             }
         }
 
-        if (GUI.Button(new Rect(ScreenRes.ScreenWidth/5.82f - 35, ScreenRes.ScreenHeight/1.066f - 35, 90, 90), string.Empty, gStyles[0]) && !InGameTutorials.tutorialsEnabled && !achievementEarned && BoomerangType.boomerangCount > 0)
+        if (GUI.Button(new Rect(ScreenRes.ScreenWidth/5.82f - 35, ScreenRes.ScreenHeight/1.066f - 35, 90, 90), string.Empty, gStyles[0]) && !InGameTutorials.tutorialsEnabled && !NguiGameGUI.achievementEarned && BoomerangType.boomerangCount > 0 && !BoomerangControl.isMoving && !CoinBank.isBanking)
         {
             AudioManager.PlayEffect("boomerang_switch", false, AudioManager.GetSoundVolume() * 0.5f);
-            changeBoom(false, true);
+            GUIBoomerang.changeBoom(false, true);
         }
 
         // These two slots are drawn only as indicators; their click result is ignored.
         GUI.Button(new Rect(ScreenRes.ScreenWidth / 8.5f - 45, ScreenRes.ScreenHeight / 1.139f - 45, 90, 90), string.Empty, gStyles[1]);
         GUI.Button(new Rect(ScreenRes.ScreenWidth/16 - 45, ScreenRes.ScreenHeight/1.25f - 45, 90, 90), string.Empty, gStyles[2]);
 
-        if (achievementEarned)
+        if (NguiGameGUI.achievementEarned)
         {
             GameObject.Find("LaunchCircle").renderer.enabled = false;
 
@@ -409,9 +409,9 @@ public class GameGUI : MonoBehaviour
 					GameReset.loseEvent();
                 }
 
-                GameGUI.achievementEarned = false;
+                NguiGameGUI.achievementEarned = false;
 
-                startLevelReset();
+                AchievementWindow.startLevelReset();
             }
         }
         GUI.color = defaultColor;

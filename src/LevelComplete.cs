@@ -97,7 +97,7 @@ public class LevelComplete : Menu
 					PlayerPrefs.SetInt(LevelLoad.lastLevelLoaded +"StarScore", 1);
 				}
 			}
-			else if(percentageT >= 80 && percentageT < 95)
+			else if(percentageT >= 80 && percentageT < 90)
 			{
 				if(score < 2)
 				{
@@ -105,7 +105,7 @@ public class LevelComplete : Menu
 					PlayerPrefs.SetInt(LevelLoad.lastLevelLoaded +"StarScore", 2);
 				}
 			}
-			else if(percentageT >= 95)
+			else if(percentageT >= 90)
 			{
 				if(score < 3)
 				{
@@ -319,8 +319,8 @@ public class LevelComplete : Menu
 			
 			GUI.Label(new Rect(ScreenRes.ScreenWidth / 2 - 250, ScreenRes.ScreenHeight / 12 - 120, 500, 200), LanguageManager.GetText("LEVEL COMPLETE"));
 			
-			// Star display thresholds here (80, 90, 100) differ from the stored star score
-			// thresholds in Start (80, 95).
+			// Star display thresholds here (80, 90, 100) match the stored star score
+			// thresholds in Start (80, 90).
 			float t = PlayerPrefs.GetFloat(LevelLoad.lastLevelLoaded +"lPercentage");
 			
 			if(t >= 0 && t < 80)

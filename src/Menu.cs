@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Mix;
 
 public class Menu : MonoBehaviour  {
 	//--------------------VARIABLES-----------------------//
@@ -92,6 +91,7 @@ public class Menu : MonoBehaviour  {
 		BoomerangType.boomerangCount = 5;
 		// Static lists survive a level load and would keep entries from the old scene.
 		Collectable.coinObjects.Clear();
+		GameReset.startReset();
 		FireManager.fireObjects.Clear();
 		Application.LoadLevel(levelName);
 	}
