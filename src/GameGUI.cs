@@ -327,7 +327,7 @@ public class GameGUI : MonoBehaviour
             }
         }
 
-        if (GUI.Button(new Rect(ScreenRes.ScreenWidth/5.82f - 35, ScreenRes.ScreenHeight/1.066f - 35, 90, 90), string.Empty, gStyles[0]) && !InGameTutorials.tutorialsEnabled && !NguiGameGUI.achievementEarned && BoomerangType.boomerangCount > 0 && !BoomerangControl.isMoving && !CoinBank.isBanking)
+        if (GUI.Button(new Rect(ScreenRes.ScreenWidth/5.82f - 35, ScreenRes.ScreenHeight/1.066f - 35, 90, 90), string.Empty, gStyles[0]) && !InGameTutorials.tutorialsEnabled && !NguiGameGUI.achievementEarned && BoomerangType.boomerangCount > 0)
         {
             AudioManager.PlayEffect("boomerang_switch", false, AudioManager.GetSoundVolume() * 0.5f);
             GUIBoomerang.changeBoom(false, true);
