@@ -20,12 +20,7 @@ public static class Program
 			else if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
 		}
 		if (string.IsNullOrEmpty(data)) data = Directory.GetCurrentDirectory();
-		Directory.CreateDirectory(data);
-		Host.PersistentDataPath = Path.GetFullPath(data);
-
-		UnityEngine.Random.InitState(1);
-		Scenes.RegisterAll(ongui);
-		Host.LoadScene(0);
+		Start(ongui, data);
 		string scene = SceneChanged(null);
 
 		string line;
@@ -41,13 +36,23 @@ public static class Program
 		Host.Quit();
 	}
 
+	/// <summary>Starts the game at scene 0 with its saved progress in the folder data.</summary>
+	public static void Start(bool ongui, string data)
+	{
+		Directory.CreateDirectory(data);
+		Host.PersistentDataPath = Path.GetFullPath(data);
+		UnityEngine.Random.InitState(1);
+		Scenes.RegisterAll(ongui);
+		Host.LoadScene(0);
+	}
+
 	static string SceneChanged(string shown)
 	{
 		if (Application.loadedLevelName != shown) Console.WriteLine("[scene] " + Application.loadedLevelName);
 		return Application.loadedLevelName;
 	}
 
-	static void Run(string line)
+	public static void Run(string line)
 	{
 		string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		switch (w[0])

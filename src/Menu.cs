@@ -68,6 +68,13 @@ public class Menu : MonoBehaviour  {
 		DestroyListeners();
 	}
 
+	/// <summary>
+	/// Progress changed in the menus (stars, scores, purchases) is written when the app quits.
+	/// </summary>
+	void OnApplicationQuit(){
+		PreviewLabs.PlayerPrefs.Flush();
+	}
+
 	//--------------------UPDATE-----------------------//
 	void Update ()
 	{

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 
 // Starts the game as a fresh process would: the engine is reset and every static of the game and of
@@ -25,7 +26,15 @@ static class Restart
 		}
 		foreach (Type t in types.Where(t => t != typeof(AchievementTracker)).Append(typeof(AchievementTracker)))
 		{
-			t.TypeInitializer?.Invoke(null, null);
+			if (t.TypeInitializer != null)
+			{
+				// Reflection runs a static constructor only once; a direct call runs it again.
+				DynamicMethod rerun = new DynamicMethod("rerun", null, Type.EmptyTypes, typeof(Restart).Module, true);
+				ILGenerator il = rerun.GetILGenerator();
+				il.Emit(OpCodes.Call, t.TypeInitializer);
+				il.Emit(OpCodes.Ret);
+				rerun.Invoke(null, null);
+			}
 		}
 	}
 }
