@@ -11,9 +11,11 @@ static class Play
 
 	public static void Start(bool ongui = false, string data = null)
 	{
+		// The data folder is set first: the static constructors read the saved progress.
+		Data = data ?? Directory.CreateTempSubdirectory("boomerang").FullName;
+		Host.PersistentDataPath = Data;
 		Restart.Statics();
 		Host.Reset();
-		Data = data ?? Directory.CreateTempSubdirectory("boomerang").FullName;
 		output = new StringWriter();
 		Console.SetOut(output);
 		Program.Start(ongui, Data);
