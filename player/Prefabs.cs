@@ -35,13 +35,7 @@ public static class Prefabs
 		r.material = Scenes.Mat("Boomerangs/" + folder + "/Materials/boom");
 		r.enabled = shown;
 		ObjectAnim hit = piece.AddComponent<ObjectAnim>();
-		hit.row = 4;
-		hit.col = 4;
-		hit.maxFrames = 16;
-		hit.startFrame = 0;
-		hit.endFrame = 15;
-		hit.speed = 0.03f;
-		hit.shimmerName = "BoomHit";
+		Scenes.Sheet(hit, 4, 4, 15, 0.03f, "BoomHit");
 		hit.randomEnd = 100;
 		hit.randomChance = 2;
 		hit.spriteTexture = Scenes.Mat("Boomerangs/" + folder + "/Materials/boom_hit");
@@ -60,13 +54,7 @@ public static class Prefabs
 			star.AddComponent<Renderer>().enabled = false;
 			if (name == "StarCollider") Scenes.Box(star, 1, 1, 1, true).enabled = false;
 			StarShotAnim spin = star.AddComponent<StarShotAnim>();
-			spin.row = 2;
-			spin.col = 4;
-			spin.maxFrames = 8;
-			spin.startFrame = 0;
-			spin.endFrame = 8;
-			spin.speed = 0.05f;
-			spin.shimmerName = "StarShot";
+			Scenes.Sheet(spin, 2, 4, 8, 0.05f, "StarShot");
 			spin.spriteTexture = Scenes.Mat("Boomerangs/Materials/star_shot");
 			spin.enabled = false;
 		}
@@ -106,13 +94,7 @@ public static class Prefabs
 		GameObject piece = Piece("BoomerangE", root, "Explosive", true);
 		piece.AddComponent<ExplodeBoom>();
 		BoomExplode blast = piece.AddComponent<BoomExplode>();
-		blast.row = 4;
-		blast.col = 4;
-		blast.maxFrames = 16;
-		blast.startFrame = 0;
-		blast.endFrame = 15;
-		blast.speed = 0.03f;
-		blast.shimmerName = "BoomBlast";
+		Scenes.Sheet(blast, 4, 4, 15, 0.03f, "BoomBlast");
 		blast.spriteTexture = Scenes.Mat("Boomerangs/Explosive/Materials/blast");
 		Stars(root);
 		return root;

@@ -68,6 +68,18 @@ public static class Scenes
 		return b;
 	}
 
+	/// <summary>A sprite-sheet animation's inspector values: a row x col sheet played from cell 0 to endFrame.</summary>
+	public static void Sheet(dynamic anim, int row, int col, int endFrame, float speed, string name)
+	{
+		anim.row = row;
+		anim.col = col;
+		anim.maxFrames = row * col;
+		anim.startFrame = 0;
+		anim.endFrame = endFrame;
+		anim.speed = speed;
+		anim.shimmerName = name;
+	}
+
 	public static Material Mat(string path) => Resources.Load(path, typeof(Material)) as Material;
 
 	static Camera TopCamera(GameObject g, float size)
@@ -254,14 +266,8 @@ public static class Scenes
 		Box(g, 0.8f, 2f, 0.8f, true);
 		Add<Renderer>(g);
 		TokenAnim anim = Add<TokenAnim>(g);
-		anim.row = 4;
-		anim.col = 4;
-		anim.maxFrames = 16;
-		anim.startFrame = 0;
-		anim.endFrame = 15;
-		anim.speed = 0.06f;
+		Sheet(anim, 4, 4, 15, 0.06f, name);
 		anim.loopable = true;
-		anim.shimmerName = name;
 		anim.randomEnd = 100;
 		anim.randomChance = 2;
 		return g;
@@ -273,13 +279,7 @@ public static class Scenes
 		GameObject rock = Make("Rock1", parent, 2.7f, 0, 4.42f);
 		Add<Renderer>(rock).material = Mat("Levels/Materials/Rock");
 		RockExplode blast = Add<RockExplode>(rock);
-		blast.row = 4;
-		blast.col = 4;
-		blast.maxFrames = 16;
-		blast.startFrame = 0;
-		blast.endFrame = 15;
-		blast.speed = 0.04f;
-		blast.shimmerName = "RockExplode";
+		Sheet(blast, 4, 4, 15, 0.04f, "RockExplode");
 		blast.spriteTexture = Mat("Spritesheets/Materials/rock_explode");
 		blast.oldMaterial = Mat("Levels/Materials/Rock");
 		GameObject rockCollider = Make("RockCollider", rock);
@@ -294,13 +294,7 @@ public static class Scenes
 		Add<Collidable>(tree);
 		Add<TreeState>(tree);
 		FireExplode fire = Add<FireExplode>(tree);
-		fire.row = 4;
-		fire.col = 4;
-		fire.maxFrames = 16;
-		fire.startFrame = 0;
-		fire.endFrame = 15;
-		fire.speed = 0.04f;
-		fire.shimmerName = "TreeExplode";
+		Sheet(fire, 4, 4, 15, 0.04f, "TreeExplode");
 		fire.spriteTexture = Mat("Spritesheets/Materials/tree_explode");
 		fire.oldMaterial = Mat("Spritesheets/Materials/tree_fire");
 		Add<FireManager>(tree);
@@ -308,13 +302,7 @@ public static class Scenes
 		GameObject star = Make("Star1", parent, -6f, 0, 14f);
 		Add<Renderer>(star);
 		StarAnim shimmer = Add<StarAnim>(star);
-		shimmer.row = 2;
-		shimmer.col = 4;
-		shimmer.maxFrames = 8;
-		shimmer.startFrame = 0;
-		shimmer.endFrame = 7;
-		shimmer.speed = 0.08f;
-		shimmer.shimmerName = "StarShimmer";
+		Sheet(shimmer, 2, 4, 7, 0.08f, "StarShimmer");
 		shimmer.spriteTexture = Mat("Spritesheets/Materials/star_shimmer");
 	}
 

@@ -17,12 +17,10 @@ public static class StarShotManager
 	}
 	
 	/// <summary>
-	/// Adds the amount (negative to use one up) and saves at once, so bought star shots are kept
-	/// even if the app is closed from a menu.
+	/// Adds the amount (negative to use one up).
 	/// </summary>
 	public static void SetStarShots(int amount)
 	{
 		PreviewLabs.PlayerPrefs.SetInt("StarShots", GetStarShots() + amount);
-		PreviewLabs.PlayerPrefs.Flush();
 	}
 }

@@ -1,17 +1,17 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // Star shot, camera, the two HUDs with the pause menu, tutorials and the small level parts.
 public class HudTests
 {
-	static readonly string[] ToLevelOne = { "frames 60", "press LEVEL SELECT", "frames 90", "press 1", "frames 300" };
-	static readonly string[] StandardThrow = { "down 384 870", "move 384 895", "move 384 920", "frames 2", "up", "frames 150" };
+	static readonly string[] StandardThrow = Play.Standard.Append("frames 150").ToArray();
 
 	static void LevelOne()
 	{
 		Play.Start();
-		Play.Run(ToLevelOne);
+		Play.ToLevel(1);
 		Play.Run("send TutorialPanel ExitTutorials", "frames 30");
 	}
 
@@ -148,11 +148,8 @@ public class HudTests
 	[Fact]
 	public void OnGuiHudGaugeMenuHelpSwapStarShotAndRestart()
 	{
-		Play.Start();
-		PreviewLabs.PlayerPrefs.SetFloat("LevelThreePercentage", 70);
-		PreviewLabs.PlayerPrefs.Flush();
-		Play.Relaunch(ongui: true);
-		Play.Run("frames 60", "press LEVEL SELECT", "frames 90", "press 4", "frames 300");
+		Play.StartWithSaved(() => PreviewLabs.PlayerPrefs.SetFloat("LevelThreePercentage", 70), ongui: true);
+		Play.ToLevel(4);
 		Assert.Equal("LevelFour", Application.loadedLevelName);
 
 		// The menu button is the same pause: here it also buys the star shots.
@@ -193,7 +190,7 @@ public class HudTests
 	public void TutorialsTurnTheirPagesAndHoldTheAimAndPause()
 	{
 		Play.Start();
-		Play.Run(ToLevelOne);
+		Play.ToLevel(1);
 		Assert.Contains(LanguageManager.GetText("Tut01_01"), Play.Screen());
 
 		// While it is open the boomerang cannot be picked up and the pause is ignored.
@@ -223,7 +220,7 @@ public class HudTests
 
 		// The OnGUI HUD's help opens InGameTutorials, whose pages turn and close the same way.
 		Play.Relaunch(ongui: true);
-		Play.Run(ToLevelOne);
+		Play.ToLevel(1);
 		Assert.Contains(LanguageManager.GetText("Tut01_01"), Play.Run("press ButtonHelp", "frames 1", "screen"));
 		string page = Play.Run("press ButtonTutorialRight", "frames 1", "press ButtonTutorialRight", "frames 1", "press ButtonTutorialLeft", "frames 1", "screen");
 		Assert.Contains(LanguageManager.GetText("Tut01_02"), page);

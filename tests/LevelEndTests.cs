@@ -9,12 +9,10 @@ using PlayerPrefs = PreviewLabs.PlayerPrefs;
 // rock (or, once the rock is gone, the tree) and loses it.
 public class LevelEndTests
 {
-	static readonly string[] Standard = { "down 384 870", "move 384 895", "move 384 920", "frames 2", "up", "frames 150" };
-	static readonly string[] Narrow = { "down 384 870", "move 384 895", "frames 2", "up", "frames 150" };
-
 	static void ToLevel(int level)
 	{
-		Play.Run("frames 60", "press LEVEL SELECT", "frames 90", "press " + level, "frames 300", "send TutorialPanel ExitTutorials", "frames 10");
+		Play.ToLevel(level);
+		Play.Run("send TutorialPanel ExitTutorials", "frames 10");
 	}
 
 	static void Throws(params string[][] throws)
@@ -22,22 +20,23 @@ public class LevelEndTests
 		foreach (string[] t in throws)
 		{
 			Play.Run(t);
+			Play.Run("frames 150");
 		}
 	}
 
 	// Saved progress as an earlier run left it, read at a fresh start.
 	static void Saved(params (string key, object value)[] values)
 	{
-		Play.Start();
-		// The tracker reads saved scores only when there is a game score.
-		PlayerPrefs.SetInt("GameScore", 1);
-		foreach (var (key, value) in values)
+		Play.StartWithSaved(() =>
 		{
-			if (value is int) PlayerPrefs.SetInt(key, (int)value);
-			else PlayerPrefs.SetFloat(key, (float)value);
-		}
-		PlayerPrefs.Flush();
-		Play.Start(data: Play.Data);
+			// The tracker reads saved scores only when there is a game score.
+			PlayerPrefs.SetInt("GameScore", 1);
+			foreach (var (key, value) in values)
+			{
+				if (value is int) PlayerPrefs.SetInt(key, (int)value);
+				else PlayerPrefs.SetFloat(key, (float)value);
+			}
+		});
 	}
 
 	static GUIDrawing Drawn(string text)
@@ -54,7 +53,7 @@ public class LevelEndTests
 		GameReset.loseEvent += () => lost = true;
 		ToLevel(1);
 		// Two standard throws and a narrow one: no token is left, one boomerang is.
-		Throws(Standard, Standard, Narrow);
+		Throws(Play.Standard, Play.Standard, Play.Narrow);
 
 		string shown = Play.Screen();
 		Assert.Contains("UILabel Window/AchievementText \"Token Frenzy\\nCollect 12 tokens with one throw.\\nOne To Spare\\nPass a level with one boomerang left.\\n\"", shown);
@@ -82,7 +81,7 @@ public class LevelEndTests
 	{
 		Play.Start(ongui: true);
 		ToLevel(1);
-		Throws(Standard, Narrow);
+		Throws(Play.Standard, Play.Narrow);
 
 		Play.Screen();
 		Assert.NotNull(Drawn("Achievements Earned"));
@@ -101,7 +100,7 @@ public class LevelEndTests
 	{
 		Play.Start();
 		ToLevel(1);
-		Throws(Standard, Narrow);
+		Throws(Play.Standard, Play.Narrow);
 		Play.Run("send AchievementWindow Continue", "frames 60", "tap 10 10", "frames 60");
 
 		Play.Relaunch();
@@ -134,7 +133,7 @@ public class LevelEndTests
 	{
 		Play.Start();
 		ToLevel(1);
-		Throws(Standard, Narrow);
+		Throws(Play.Standard, Play.Narrow);
 		Play.Run("send AchievementWindow Continue", "frames 60");
 
 		// Counting up: NEXT does nothing yet, and its touch skips the rest of the count.
@@ -170,7 +169,7 @@ public class LevelEndTests
 		GameReset.loseEvent += () => lost = true;
 		ToLevel(1);
 		// Five narrow throws lose their token on the rock: nothing banked, no achievement to show.
-		Throws(Narrow, Narrow, Narrow, Narrow, Narrow);
+		Throws(Play.Narrow, Play.Narrow, Play.Narrow, Play.Narrow, Play.Narrow);
 		Assert.True(lost && !won);
 		Play.Run("frames 40", "tap 10 10", "frames 60");
 
@@ -193,7 +192,7 @@ public class LevelEndTests
 		Saved(("LevelOnePercentage", 100f), ("LevelOnelPercentage", 100f), ("LevelOneStarScore", 3), ("StarScore", 3),
 			("GoldStarScore", 3), ("1Score", 9000), ("GameScore", 9000));
 		ToLevel(1);
-		Throws(Standard, Narrow);
+		Throws(Play.Standard, Play.Narrow);
 		Play.Run("send AchievementWindow Continue", "frames 60", "tap 10 10", "frames 60");
 
 		Assert.NotNull(Drawn("TOKENS COLLECTED: 92 %"));
@@ -216,10 +215,10 @@ public class LevelEndTests
 		ToLevel(5);
 		// Level five (N E N E N): the first explosive one blasts the rock, the second (swapped to the
 		// front) the tree, and the last normal one banks the last token with the last boomerang.
-		Throws(Standard, Narrow);
+		Throws(Play.Standard, Play.Narrow);
 		Play.Run("send BoomTwo SwitchBoomerang", "frames 30");
 		// The last one flies the whole loop.
-		Throws(Narrow, Narrow);
+		Throws(Play.Narrow, Play.Narrow);
 		Play.Run("frames 150");
 
 		Assert.Contains("Down To The Wire", Play.Screen());
@@ -236,7 +235,7 @@ public class LevelEndTests
 	{
 		Saved(("LevelNineteenPercentage", 80f), ("StarScore", 57));
 		ToLevel(20);
-		Throws(Standard, Standard, Narrow);
+		Throws(Play.Standard, Play.Standard, Play.Narrow);
 
 		Assert.Contains("Walkabout", Play.Screen());
 		Play.Run("send AchievementWindow Continue", "frames 60", "tap 10 10", "frames 60");

@@ -11,10 +11,7 @@ public class MenuTests
 	// Starts on saved progress written by save, at the title.
 	static void StartWithSaved(Action save)
 	{
-		Play.Start();
-		save();
-		Prefs.Flush();
-		Play.Relaunch();
+		Play.StartWithSaved(save);
 		Play.Run("frames 60");
 	}
 

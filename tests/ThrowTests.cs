@@ -7,22 +7,18 @@ using PlayerPrefs = PreviewLabs.PlayerPrefs;
 // played with the player's commands on the level layout of player/Scenes.cs.
 public class ThrowTests
 {
-	// A 50 pixel pull: the wide loop through the tokens. A 25 pixel pull: the narrow loop into the rock.
-	static readonly string[] Standard = { "down 384 870", "move 384 895", "move 384 920", "frames 2", "up" };
-	static readonly string[] Narrow = { "down 384 870", "move 384 895", "frames 2", "up" };
-
 	/// <summary>Opens the level from the title, the levels before it passed; saved is more saved progress.</summary>
 	static void StartLevel(int level, bool ongui = false, System.Action saved = null, bool closeTutorial = true)
 	{
-		Play.Start(ongui);
-		for (int i = 0; i < level - 1; i++)
+		Play.StartWithSaved(() =>
 		{
-			PlayerPrefs.SetFloat(Scenes.LevelNames[i] + "Percentage", 80);
-		}
-		saved?.Invoke();
-		PlayerPrefs.Flush();
-		Play.Relaunch(ongui);
-		Play.Run("frames 60", "press LEVEL SELECT", "frames 90", "press " + level, "frames 300");
+			for (int i = 0; i < level - 1; i++)
+			{
+				PlayerPrefs.SetFloat(Scenes.LevelNames[i] + "Percentage", 80);
+			}
+			saved?.Invoke();
+		}, ongui);
+		Play.ToLevel(level);
 		Assert.Equal(Scenes.LevelNames[level - 1], Application.loadedLevelName);
 		// Levels 1, 2, 4 and 5 open their NGUI tutorial; aiming and swapping wait until it is closed.
 		if (!ongui && closeTutorial)
@@ -110,7 +106,7 @@ public class ThrowTests
 		{
 			Play.Run("frames 1");
 		}
-		Play.Run(Standard);
+		Play.Run(Play.Standard);
 		Play.Run("frames 40");
 		Assert.NotEmpty(ScoreGUI.collectedValue);
 		Assert.Equal(0, ScoreGUI.levelScore);
@@ -135,7 +131,7 @@ public class ThrowTests
 	{
 		// Level 5: N E N E N.
 		StartLevel(5, ongui: true);
-		Play.Run(Narrow);
+		Play.Run(Play.Narrow);
 		Play.Run("frames 25");
 		Vector3 hit = Boom.transform.position;
 		Assert.Equal("boom_hit", Material("BoomerangN"));
@@ -150,14 +146,14 @@ public class ThrowTests
 		Assert.NotNull(Find("Rock1"));
 
 		// The explosive one hits the rock: it explodes and is gone.
-		Play.Run(Narrow);
+		Play.Run(Play.Narrow);
 		Play.Run("frames 100");
 		Assert.Null(Find("Rock1"));
 
 		// Swapped for the other explosive one, which flies past the rock's place into the tree.
 		Play.Run("press BoomNormal", "frames 30");
 		Assert.Equal(BoomerangType.BoomType.EXPLODE, BoomerangType.GetInstance.currentType);
-		Play.Run(Narrow);
+		Play.Run(Play.Narrow);
 		Play.Run("frames 60");
 		Assert.Equal(TreeState.treeState.FIRE, Find("Tree1").GetComponent<TreeState>().currentState);
 		Assert.Equal("tree_explode", Material("Tree1"));
@@ -170,7 +166,7 @@ public class ThrowTests
 		// Level 4: N S N S N; the swap brings the split one.
 		StartLevel(4);
 		Play.Run("send Boom SwitchBoomerang", "frames 30");
-		Play.Run(Narrow);
+		Play.Run(Play.Narrow);
 		Play.Run("frames 3", "tap 384 300");
 		Assert.True(Find("BoomerangS2").renderer.enabled && Find("BoomerangS2").collider.enabled);
 		Assert.True(Find("BoomerangS3").renderer.enabled && Find("BoomerangS3").collider.enabled);
@@ -197,7 +193,7 @@ public class ThrowTests
 		// Level 5: N E N E N; the swap brings the explosive one.
 		StartLevel(5);
 		Play.Run("send Boom SwitchBoomerang", "frames 30");
-		Play.Run(Narrow);
+		Play.Run(Play.Narrow);
 		Play.Run("frames 15", "tap 384 300");
 		// Stopped short of the rock (its collider starts at z 3.82), blasting.
 		Vector3 stop = Boom.transform.position;
@@ -248,7 +244,7 @@ public class ThrowTests
 
 		for (int i = 0; i < 4; i++)
 		{
-			Play.Run(Narrow);
+			Play.Run(Play.Narrow);
 			Play.Run("frames 90");
 		}
 		// The level check ran: the pull's twelve tokens earned an achievement, shown before the level end.
