@@ -18,6 +18,11 @@ public static class Program
 		{
 			if (args[i] == "--ongui") ongui = true;
 			else if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+			else if (args[i] == "--screen" && i + 1 < args.Length)
+			{
+				string[] size = args[++i].Split('x');
+				Host.SetScreen(int.Parse(size[0]), int.Parse(size[1]));
+			}
 		}
 		if (string.IsNullOrEmpty(data)) data = Directory.GetCurrentDirectory();
 		Start(ongui, data);

@@ -206,7 +206,7 @@ public class GameGUI : MonoBehaviour
             GameObject.Find("LaunchCircle").renderer.enabled = true;
 
             // The restart button is hidden while the achievements panel is up.
-            if (GUI.Button(new Rect(ScreenRes.ScreenWidth / 9 - 75, ScreenRes.ScreenHeight / 9 - 75, 150, 150), string.Empty, mainSkin.customStyles[6]) && !NguiGameGUI.achievementEarned)
+            if (GUI.Button(new Rect(ScreenRes.ScreenWidth / 9 - 75, ScreenRes.ScreenHeight / 9 - 75, 150, 150), string.Empty, mainSkin.customStyles[6]) && !InGameTutorials.tutorialsEnabled && !NguiGameGUI.achievementEarned)
             {
                 AudioManager.PlayEffect("boomerang_button");
 
@@ -214,6 +214,8 @@ public class GameGUI : MonoBehaviour
                 BoomerangType.boomerangCount = 5;
 
                 FireManager.fireObjects.Clear();
+                // Time.timeScale is global: a restart from the pause menu would keep it at 0.
+                Time.timeScale = 1;
                 // The button reloads the current scene to restart; the boomerang count is reset to
                 // 5 and fire objects are cleared first, since they are static and would carry
                 // over.
@@ -307,7 +309,8 @@ public class GameGUI : MonoBehaviour
                     }
                     else
                     {
-                        for (int i = 0; i < 3; i++)
+                        // Pieces that dropped off in flight are no longer children.
+                        for (int i = 0; i < BoomerangType.GetInstance.currentBoomerang.transform.childCount; i++)
                         {
                             BoomerangType.GetInstance.currentBoomerang.transform.GetChild(i).transform.FindChild("StarCollider").renderer.enabled = false;
                             BoomerangType.GetInstance.currentBoomerang.transform.GetChild(i).transform.FindChild("StarCollider").collider.enabled = false;
@@ -327,7 +330,7 @@ public class GameGUI : MonoBehaviour
             }
         }
 
-        if (GUI.Button(new Rect(ScreenRes.ScreenWidth/5.82f - 35, ScreenRes.ScreenHeight/1.066f - 35, 90, 90), string.Empty, gStyles[0]) && !InGameTutorials.tutorialsEnabled && !NguiGameGUI.achievementEarned && BoomerangType.boomerangCount > 0)
+        if (GUI.Button(new Rect(ScreenRes.ScreenWidth/5.82f - 35, ScreenRes.ScreenHeight/1.066f - 35, 90, 90), string.Empty, gStyles[0]) && !InGameTutorials.tutorialsEnabled && !NguiGameGUI.achievementEarned && BoomerangType.boomerangCount > 0 && !CoinBank.isBanking && !BoomerangControl.isMoving)
         {
             AudioManager.PlayEffect("boomerang_switch", false, AudioManager.GetSoundVolume() * 0.5f);
             GUIBoomerang.changeBoom(false, true);

@@ -138,6 +138,8 @@ public class NguiGameGUI : MonoBehaviour {
 
             FireManager.fireObjects.Clear();
             Collectable.coinObjects.Clear();
+            // Time.timeScale is global: a restart from the pause menu would keep it at 0.
+            Time.timeScale = 1;
 
             Application.LoadLevel(levelNum);
 

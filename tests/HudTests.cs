@@ -125,11 +125,15 @@ public class HudTests
 		Assert.NotNull(GameObject.Find("Coin Objects"));
 		Assert.Null(GameObject.Find("InGameMenu"));
 
-		// A restart on a taller screen reloads the level with the panel that fits it.
+		// A restart from the pause menu on a taller screen reloads the level running, with the panel
+		// that fits it and a new boomerang.
 		GameObject settings = GameObject.Find("GameSettings");
+		GameObject boom = BoomerangType.GetInstance.currentBoomerang;
 		Host.SetScreen(640, 1136);
-		Play.Run("send PanelIpad RestartLevel", "frames 30");
+		Play.Run("send PanelIpad PauseMenu", "frames 30", "send PanelIpad RestartLevel", "frames 30");
 		Assert.True(settings == null);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(BoomerangType.GetInstance.currentBoomerang != null && BoomerangType.GetInstance.currentBoomerang != boom);
 		Assert.Equal("LevelOne", Application.loadedLevelName);
 		Assert.NotNull(GameObject.Find("PanelIphone5"));
 		Assert.Null(GameObject.Find("PanelIpad"));
@@ -169,8 +173,12 @@ public class HudTests
 
 		// The gauge's white fill rises as the throw's tokens bank.
 		float empty = GUI.LastFrame.Find(d => d.text == "white_fill").rect.y;
-		Play.Run(StandardThrow);
-		Play.Run("frames 200");
+		// The swap button refuses a swap in flight.
+		Play.Run(Play.Standard);
+		GameObject flying = BoomerangType.GetInstance.currentBoomerang;
+		Play.Run("frames 10", "press BoomNormal", "frames 5");
+		Assert.Same(flying, BoomerangType.GetInstance.currentBoomerang);
+		Play.Run("frames 335");
 		Assert.Equal(9, StarShotManager.GetStarShots());
 		Assert.Contains(GUI.LastFrame, d => d.text == "white_fill" && d.rect.y < empty - 30);
 
@@ -178,11 +186,17 @@ public class HudTests
 		Assert.Contains(LanguageManager.GetText("Tut02_01"), help);
 		Assert.True(InGameTutorials.tutorialsEnabled);
 
+		// Restart waits while the help is open, and from the pause menu reloads the level running.
 		GameObject settings = GameObject.Find("GameSettings");
+		Play.Run("press ButtonRestart", "frames 30");
+		Assert.True(settings != null);
 		Play.Run("press ButtonTutorialRight", "frames 1", "press ButtonTutorialRight", "frames 1", "press ButtonTutorialRight", "frames 1",
-			"press ButtonTutorialClose", "frames 1", "press ButtonRestart", "frames 30");
+			"press ButtonTutorialClose", "frames 1", "press ButtonMenu", "frames 30", "press ButtonRestart", "frames 30");
 		Assert.True(settings == null);
 		Assert.Equal("LevelFour", Application.loadedLevelName);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(InGameTutorials.tutorialsEnabled);
+		Assert.NotNull(BoomerangType.GetInstance.currentBoomerang);
 		Assert.Empty(Host.Exceptions);
 	}
 

@@ -27,5 +27,13 @@ public class PlayerTests
 		// The end of input quits like closing the app: the title saves the progress.
 		Assert.True(File.Exists(Path.Combine(data, "PlayerPrefs.txt")));
 		Assert.Empty(Host.Exceptions);
+
+		// --screen sets the screen size the intro movie is chosen by.
+		Restart.Statics();
+		Host.Reset();
+		output.GetStringBuilder().Clear();
+		Console.SetIn(new StringReader("frames 60\n"));
+		Program.Main(new[] { "--data", data, "--screen", "640x960" });
+		Assert.Contains("[movie] 640_960.mp4", output.ToString());
 	}
 }

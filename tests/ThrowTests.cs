@@ -185,6 +185,16 @@ public class ThrowTests
 		Assert.Equal("BoomerangN(Clone)", Boom.name);
 		Assert.Equal(3, BoomerangType.boomerangCount);
 		Assert.Empty(Host.Exceptions);
+
+		// The OnGUI HUD's star-collider loop reaches only the pieces still attached.
+		StartLevel(4, ongui: true);
+		Play.Run("press BoomNormal", "frames 20");
+		Play.Run(Play.Narrow);
+		Play.Run("frames 3", "tap 384 300", "frames 22");
+		Assert.Null(Find("BoomerangS3").transform.parent.parent);
+		Play.Run("frames 100");
+		Assert.Equal(3, BoomerangType.boomerangCount);
+		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
