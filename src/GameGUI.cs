@@ -276,16 +276,16 @@ public class GameGUI : MonoBehaviour
                     }
                     else
                     {
-                        for (int i = 0; i < 3; i++)
+                        for (int i = 0; i < BoomerangType.GetInstance.currentBoomerang.transform.childCount; i++)
                         {
-                            // With hSplit set, all three children get star colliders; otherwise
-                            // child 2 is set three times over.
+                            // With hSplit set, the pieces still attached get star colliders; otherwise
+                            // only child 2, while it is attached.
                             if (BoomerangType.GetInstance.currentBoomerang.GetComponent<SplitBoom>().hSplit)
                             {
                                 BoomerangType.GetInstance.currentBoomerang .transform.GetChild(i).transform.FindChild("StarCollider").renderer.enabled = true;
                                 BoomerangType.GetInstance.currentBoomerang.transform.GetChild(i).transform.FindChild("StarCollider").collider.enabled = true;
                             }
-                            else
+                            else if (i == 2)
                             {
                                 BoomerangType.GetInstance.currentBoomerang.transform.GetChild(2).transform.FindChild("StarCollider").renderer.enabled = true;
                                 BoomerangType.GetInstance.currentBoomerang.transform.GetChild(2).transform.FindChild("StarCollider").collider.enabled = true;

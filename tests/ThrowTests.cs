@@ -186,15 +186,27 @@ public class ThrowTests
 		Assert.Equal(3, BoomerangType.boomerangCount);
 		Assert.Empty(Host.Exceptions);
 
-		// The OnGUI HUD's star-collider loop reaches only the pieces still attached.
-		StartLevel(4, ongui: true);
+		// The OnGUI HUD's star-collider loops reach only the pieces still attached: the star shot
+		// off with the tap, then, after a normal one into the rock, on with the tap, and on without it.
+		StartLevel(4, ongui: true, saved: () => PlayerPrefs.SetInt("StarShots", 10));
 		Play.Run("press BoomNormal", "frames 20");
 		Play.Run(Play.Narrow);
 		Play.Run("frames 3", "tap 384 300", "frames 22");
 		Assert.Null(Find("BoomerangS3").transform.parent.parent);
 		Play.Run("frames 100");
 		Assert.Equal(3, BoomerangType.boomerangCount);
-		Assert.Empty(Host.Exceptions);
+		Play.Run(Play.Narrow);
+		Play.Run("frames 125");
+		foreach (string tap in new[] { "tap 384 300", "frames 1" })
+		{
+			Play.Run("press BoomNormal", "frames 20", "press 10", "frames 1");
+			Assert.Equal(BoomerangType.BoomType.SPLIT, BoomerangType.GetInstance.currentType);
+			Play.Run(Play.Narrow);
+			Play.Run("frames 3", tap, "frames 122");
+			Assert.Equal(9, StarShotManager.GetStarShots());
+			Assert.Empty(Host.Exceptions);
+			StartLevel(4, ongui: true, saved: () => PlayerPrefs.SetInt("StarShots", 10));
+		}
 	}
 
 	[Fact]
