@@ -197,15 +197,18 @@ public class ThrowTests
 		Assert.Equal(3, BoomerangType.boomerangCount);
 		Play.Run(Play.Narrow);
 		Play.Run("frames 125");
-		foreach (string tap in new[] { "tap 384 300", "frames 1" })
+		foreach (bool tapped in new[] { true, false })
 		{
+			if (!tapped)
+			{
+				StartLevel(4, ongui: true, saved: () => PlayerPrefs.SetInt("StarShots", 10));
+			}
 			Play.Run("press BoomNormal", "frames 20", "press 10", "frames 1");
 			Assert.Equal(BoomerangType.BoomType.SPLIT, BoomerangType.GetInstance.currentType);
 			Play.Run(Play.Narrow);
-			Play.Run("frames 3", tap, "frames 122");
+			Play.Run("frames 3", tapped ? "tap 384 300" : "frames 1", "frames 122");
 			Assert.Equal(9, StarShotManager.GetStarShots());
 			Assert.Empty(Host.Exceptions);
-			StartLevel(4, ongui: true, saved: () => PlayerPrefs.SetInt("StarShots", 10));
 		}
 	}
 
