@@ -224,10 +224,12 @@ public class AchievementScreen : Menu
 					currentIndex = i;
 					
 					// If no session is valid, login is started and the dialog check below fails;
-					// nothing reopens it from this state afterwards.
+					// Sharing opens it once the session is valid.
 					if(!FacebookAndroid.isSessionValid())
 					{
 						FacebookSocial.LoginPermissions();
+						tempAState = AchievementState.Sharing;
+						StartCoroutine(menuFadeOut("Achievement", "Achievement",false));
 					}
 					else
 					{

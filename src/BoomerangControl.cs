@@ -64,7 +64,7 @@ public class BoomerangControl : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Each enable subscribes again. Removal happens only on a game reset or on destroy.
+	/// Each enable subscribes again. Removal happens on a disable, a game reset or destroy.
 	/// </summary>
 	void OnEnable() 
 	{
@@ -93,6 +93,11 @@ public class BoomerangControl : MonoBehaviour
 		GameReset.startReset -= resetDel;
 		CameraControl.cBoomPosition -= bPositionDel;
 		bPositionDel -= boomPosDel;
+	}
+	
+	void OnDisable()
+	{
+		DestroyListeners();
 	}
 	
 	void OnDestroy()
@@ -174,14 +179,15 @@ public class BoomerangControl : MonoBehaviour
 					}
 					
 					((Transform)selectedTransform).collider.enabled = false;
+					
+					// Recorded before the 0.4 scale is set, so BoomerangNext restores the scale the
+					// boomerang had.
+					if(selectedTransform.parent.childCount > 0)
+						oldScale = ((Transform)selectedTransform).transform.localScale;
+					
 					((Transform)selectedTransform).transform.localScale = new Vector3 (0.4f,0.4f,0.4f);
 					
 					AudioManager.PlayEffect("boomerang_select");
-					
-					// Recorded after the 0.4 scale is set, so BoomerangNext restores 0.4. EXPLODE
-					// keeps the value from an earlier selection.
-					if(selectedTransform.parent.childCount > 0 && BoomerangType.GetInstance.currentType != BoomerangType.BoomType.EXPLODE)
-						oldScale = ((Transform)selectedTransform).transform.localScale;
 					
 					startMousePos = Input.mousePosition;
 					pathRot = -90.0f;

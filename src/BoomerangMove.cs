@@ -269,11 +269,12 @@ public class BoomerangMove : MonoBehaviour
 							else
 							{
 								t.rotation *= Quaternion.Euler(new Vector3(0, bRotation, 0));
-								transform.position = Vector3.Lerp (transform.position,movePositions[currentPosition] + new Vector3(0,0,0),fracJourney);
 							}
 						}
 					}
 					
+					// Once a frame, as in the forward flight, whatever the number of pieces left.
+					transform.position = Vector3.Lerp (transform.position,movePositions[currentPosition] + new Vector3(0,0,0),fracJourney);
 				}
 				else
 				{

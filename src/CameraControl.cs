@@ -286,13 +286,13 @@ public class CameraControl : MonoBehaviour
 			{
 				Debug.Log("Zoom In");
 				StopCoroutine("DoubleTapZoom");
-				StartCoroutine(DoubleTapZoom(-5.0f));
+				StartCoroutine("DoubleTapZoom", -5.0f);
 			}
 			else
 			{
 				Debug.Log("Zoom Out");
 				StopCoroutine("DoubleTapZoom");
-				StartCoroutine(DoubleTapZoom(5.0f));
+				StartCoroutine("DoubleTapZoom", 5.0f);
 			}
         }
         else if (Input.GetMouseButtonDown(0))

@@ -71,7 +71,9 @@ public class Collidable : MonoBehaviour {
 			// A tree hit by the explosive boomerang raises hasHitTree, which sets that tree on
 			// fire.
 			if(transform.transform.name.Contains("Tree") && cObject.name == "BoomerangE") {
-				AudioManager.PlayEffect("explode");
+				// A tree with a parent has played it above.
+				if(transform.parent == null)
+					AudioManager.PlayEffect("explode");
 				hasHitTree(name); // triggers boom explosion event 
 			}
 		}

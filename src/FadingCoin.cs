@@ -44,6 +44,12 @@ public class FadingCoin : Collectable {
 		GameReset.startReset -= rDel;
 	}
 	
+	// The next enable subscribes again, so a disable (the pause menu hides the tokens) drops
+	// these subscriptions.
+	void OnDisable() {
+		DestroyListeners();
+	}
+	
 	void OnDestroy() {
 		DestroyListeners();
 	}

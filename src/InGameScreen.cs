@@ -37,6 +37,11 @@ public class InGameScreen : Menu
 		"LevelNine","LevelTen","LevelEleven","LevelTwelve","LevelThirteen","LevelFourteen","LevelFifteen","LevelSixteen","LevelSeventeen",
 		"LevelEighteen","LevelNineteen","LevelTwenty"};
 	
+	/// <summary>
+	/// The levels' music tracks; StopMusic fades only the one that is playing.
+	/// </summary>
+	string[] levelTracks = new string[]{"level_1","level_5","level_10","level_15"};
+	
 	float levelXPos = 190.0f;
 	float levelYPos;
 	
@@ -266,7 +271,7 @@ public class InGameScreen : Menu
 							AudioManager.PlayEffect("boomerang_button_2");
 							StartCoroutine(LoadingLevel(levelNames[i-1]));
 							tempTState = TitleStates.Loading;
-							AudioManager.StopMusic("main_title",0.008f);
+							foreach (string track in levelTracks) AudioManager.StopMusic(track,0.008f);
 							StartCoroutine(menuFadeOut ("InGameScreen", "InGameScreen", true));
 						}
 					}
@@ -279,7 +284,7 @@ public class InGameScreen : Menu
 								AudioManager.PlayEffect("boomerang_button_2");
 								StartCoroutine(LoadingLevel(levelNames[i-1]));
 								tempTState = TitleStates.Loading;
-								AudioManager.StopMusic("main_title",0.008f);
+								foreach (string track in levelTracks) AudioManager.StopMusic(track,0.008f);
 								StartCoroutine(menuFadeOut ("InGameScreen", "InGameScreen", true));
 							}
 						}

@@ -114,10 +114,10 @@ public class MenuTransition : MonoBehaviour {
                     break;
             }
 
-            // Loop ends only when the texture offset arrives; the camera moves ten times faster
-            // per unit, so it normally reaches its target first, since the camera distance (3.8)
-            // is about 12 times the offset distance (0.31).
-            while (currentPos != target) {
+            // Loop ends when both the texture offset and the camera arrive; the camera moves ten
+            // times faster per unit, but its distance (3.8) is about 12 times the offset distance
+            // (0.31), so it arrives last.
+            while (currentPos != target || currentCamPos != camTarget) {
                 yield return new WaitForEndOfFrame();
                 currentPos = Vector2.MoveTowards (currentPos, target, CustomDeltaTime.deltaTime * 0.6f);
 

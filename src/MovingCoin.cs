@@ -62,6 +62,12 @@ public class MovingCoin : Collectable {
 		GameReset.startReset -= rDel;
 	}
 	
+	// The next enable subscribes again, so a disable (the pause menu hides the tokens) drops
+	// these subscriptions.
+	void OnDisable() {
+		DestroyListeners();
+	}
+	
 	void OnDestroy() {
 		DestroyListeners();
 	}

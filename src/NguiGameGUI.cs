@@ -193,8 +193,8 @@ public class NguiGameGUI : MonoBehaviour {
         tScale.to = new Vector3(1.1f, 1.1f, 1.1f);
         tScale.Play(highlight);
 
+        StopCoroutine("PulseStarShot");
         if (highlight) StartCoroutine("PulseStarShot");
-        else StopCoroutine("PulseStarShot");
     }
 
     /// <summary>

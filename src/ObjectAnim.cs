@@ -56,6 +56,10 @@ public class ObjectAnim : MonoBehaviour {
 		spriteAnim.addAnimation(shimmerName, frames, speed, loopable);
 		spriteAnim.setFrame(startFrame);
 
+		// Every throw brings a new boomerang, so the shared count of finishes starts again here
+		// and not at each hit, which would drop the finishes of the pieces that hit earlier.
+		animCount = 0;
+
 		SetUpListeners ();
 
 	}
@@ -111,8 +115,6 @@ public class ObjectAnim : MonoBehaviour {
 			if (this.name == name && isPlaying == false) {
 				
 				replayed = true;
-
-				animCount = 0;
 
 				isPlaying = true;
 

@@ -142,7 +142,7 @@ public class OptionsScreen : Menu
 			GUI.color = new Color(255f/255f, 255f/255f, 255f/255f, tempGUIAlpha);
 			
 			
-			if(GUI.Button(new Rect(ScreenRes.ScreenWidth / 2.3f - 75, ScreenRes.ScreenHeight / 1.1f - 75, 150, 150), "BACK", mainSkin.customStyles[1]) && canTouch)
+			if(GUI.Button(new Rect(ScreenRes.ScreenWidth / 2.3f - 75, ScreenRes.ScreenHeight / 1.1f - 75, 150, 150), LanguageManager.GetText("BACK"), mainSkin.customStyles[1]) && canTouch)
 			{
 				AudioManager.PlayEffect("boomerang_button");
 				currentScreen = 0;

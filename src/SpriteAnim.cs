@@ -210,15 +210,15 @@ public class SpriteAnim {
 
 		} else {
 
-			// Going backward, finalFrame is not checked, and a loop restarts at index 0.
+			// Going backward, finalFrame is not checked, and a loop restarts at the last index.
 			Debug.Log ("Reached: " + arrayIndex);
 			//Itearing to previous array in frames List as we play backwards.
 			arrayIndex -= 1;
 			if (arrayIndex < 0) {
 				
-				//If we loop set frame to zero and start sprite again.
+				//If we loop set frame to the last one and start sprite again.
 				if (currentLoops)
-					arrayIndex = 0;
+					arrayIndex = currentFrames.Length - 1;
 				else {
 					
 					//Animation is done and we won't loop, set the bool and call the delegate.

@@ -61,6 +61,8 @@ public class StarShotAnim : MonoBehaviour {
 
 		// Runs for the life of the object.
 		StartCoroutine(starRotate());
+		// The first shimmer; Update then replays it at random.
+		StartCoroutine(shimmerWait());
 
 	}
 	

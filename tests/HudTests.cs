@@ -110,6 +110,7 @@ public class HudTests
 		Assert.Null(GameObject.Find("Panel"));
 		Assert.Null(GameObject.Find("PanelIphone5"));
 
+		int collectListeners = Collectable.startCollect.GetInvocationList().Length;
 		string paused = Play.Run("send PanelIpad PauseMenu", "frames 60", "screen");
 		Assert.Contains("Label \"LEVEL 1\"", paused);
 		Assert.Equal(0f, Time.timeScale);
@@ -124,6 +125,8 @@ public class HudTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.NotNull(GameObject.Find("Coin Objects"));
 		Assert.Null(GameObject.Find("InGameMenu"));
+		// The fading and the moving token, hidden by the pause, listen again once and not twice.
+		Assert.Equal(collectListeners, Collectable.startCollect.GetInvocationList().Length);
 
 		// A restart from the pause menu on a taller screen reloads the level running, with the panel
 		// that fits it and a new boomerang.
@@ -141,7 +144,10 @@ public class HudTests
 		// LEVEL SELECT loads an open level; EXIT goes to the title.
 		Play.Run("send TutorialPanel ExitTutorials", "send PanelIphone5 PauseMenu", "frames 60", "press LEVEL SELECT", "frames 150");
 		settings = GameObject.Find("GameSettings");
-		Play.Run("press 1", "frames 300");
+		// The level's music fades out and stops while the next level loads.
+		Play.Run("press 1", "frames 100");
+		Assert.False(GameObject.Find("AudioObject").audio.isPlaying);
+		Play.Run("frames 200");
 		Assert.True(settings == null);
 		Assert.Equal("LevelOne", Application.loadedLevelName);
 		Play.Run("send TutorialPanel ExitTutorials", "send PanelIphone5 PauseMenu", "frames 60", "press EXIT", "frames 100");

@@ -66,8 +66,8 @@ public class MenuTests
 			string shown = Play.Run("frames 145", "screen");
 			Assert.Contains(s.shows, shown);
 			Assert.DoesNotContain("Button \"LEVEL SELECT\"", shown);
-			// The slide ends when the backdrop arrives, a little before the camera reaches its mark.
-			Assert.InRange(CloudX() / s.cloudX, 0.8f, 1f);
+			// The slide ends when both the backdrop and the camera have arrived.
+			Assert.Equal(s.cloudX, CloudX(), 2);
 			Assert.True(Menu.alphaAmount >= 1 && Menu.canTouch);
 
 			shown = Open("BACK");
@@ -165,6 +165,9 @@ public class MenuTests
 		string posted = Play.Run("press Share", "frames 5");
 		Assert.Contains("[facebook] login", posted);
 		Assert.Contains("[facebook] " + LanguageManager.GetText("fbMessage01") + second, posted);
+		// The login leads to the sharing screen, which shows the post's result.
+		Assert.Contains(LanguageManager.GetText("fbMessageSuccess"), Play.Run("frames 150", "screen"));
+		Open("BACK");
 
 		shown = Play.Run("press ButtonArrowLeft", "frames 90", "screen");
 		Assert.Contains("Label \"" + first + "\"", shown);
