@@ -7,11 +7,11 @@ public class PlayMovie : MonoBehaviour
 	{		
 		if(Screen.width < 768)
 		{
-			iPhoneUtils.PlayMovie("640_960.mp4", Color.black, iPhoneMovieControlMode.CancelOnInput);
+			iPhoneUtils.PlayMovie("640_960.mp4", Color.black, iPhoneMovieControlMode.CancelOnTouch);
 		}
 		else
 		{
-			iPhoneUtils.PlayMovie("768_1024.mp4", Color.black, iPhoneMovieControlMode.CancelOnInput);
+			iPhoneUtils.PlayMovie("768_1024.mp4", Color.black, iPhoneMovieControlMode.CancelOnTouch);
 		}
 		
 		yield return null;

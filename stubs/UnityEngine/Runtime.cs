@@ -117,7 +117,7 @@ namespace UnityEngine
 		public static void DrawIcon(Vector3 center, string name, bool allowScaling) { icons.Add(name); }
 	}
 
-	public enum iPhoneMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+	public enum iPhoneMovieControlMode { Full, Minimal, CancelOnTouch, Hidden }
 
 	// A device plays the movie full screen; headless, it is recorded.
 	public static class iPhoneUtils
