@@ -129,7 +129,7 @@ public class BoomerangMove : MonoBehaviour
 				AchievementTracker.SetAchievementStatus(AchievementType.TEN,true);
 			// The saved key is the achievement index followed by "A", so TEN is stored under "9A"
 			// and FOUR under "3A".
-			PreviewLabs.PlayerPrefs.SetBool(9.ToString()+"A", true);
+			PreviewLabs.PlayerPrefs.SetBool(((int)AchievementType.TEN).ToString()+"A", true);
 		}
 
 		// The counter stops at 100, so the check below fires once on the hundredth throw and the
@@ -143,7 +143,7 @@ public class BoomerangMove : MonoBehaviour
 		if(AchievementTracker.boomerangsThrown == 100 && !AchievementTracker.GetAchievementStatus(AchievementType.FOUR))
 		{
 			AchievementTracker.SetAchievementStatus(AchievementType.FOUR, true);
-			PreviewLabs.PlayerPrefs.SetBool(3.ToString()+"A", true);
+			PreviewLabs.PlayerPrefs.SetBool(((int)AchievementType.FOUR).ToString()+"A", true);
 		}
 
 		movePositions = CurvePoints.GetAllCurvePoints();

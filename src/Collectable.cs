@@ -95,7 +95,7 @@ public class Collectable : MonoBehaviour {
 		// counters were last cleared.
 		if((coinsCollected == 12) && AchievementTracker.GetAchievementStatus(AchievementType.SIX) == false) {
 			AchievementTracker.SetAchievementStatus(AchievementType.SIX, true);
-			PreviewLabs.PlayerPrefs.SetBool(5.ToString() + "A", true);
+			PreviewLabs.PlayerPrefs.SetBool(((int)AchievementType.SIX).ToString() + "A", true);
 		}
 		
 		// The integer Range excludes its upper bound, so rand is 0..3, and 0 falls through to the

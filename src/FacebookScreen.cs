@@ -238,7 +238,7 @@ public class FacebookScreen : Menu
 			if(!AchievementTracker.GetAchievementStatus(AchievementType.SEVEN))
 			{
 				AchievementTracker.SetAchievementStatus(AchievementType.SEVEN, true);
-				PreviewLabs.PlayerPrefs.SetBool((6).ToString() + "A", true);
+				PreviewLabs.PlayerPrefs.SetBool(((int)AchievementType.SEVEN).ToString() + "A", true);
 			}
 		}
 		
@@ -332,7 +332,7 @@ public class FacebookScreen : Menu
 		if(!AchievementTracker.GetAchievementStatus(AchievementType.SEVEN))
 		{
 			AchievementTracker.SetAchievementStatus(AchievementType.SEVEN, true);
-			PreviewLabs.PlayerPrefs.SetBool((6).ToString() + "A", true);
+			PreviewLabs.PlayerPrefs.SetBool(((int)AchievementType.SEVEN).ToString() + "A", true);
 		}
 	}
 	

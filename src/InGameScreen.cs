@@ -56,7 +56,7 @@ public class InGameScreen : Menu
 	
 	protected override void Start()
 	{
-		percentage = new float[20];
+		percentage = new float[levelNames.Length];
 		
 		// Starting Y of the first grid row; the loop below moves it down, and the level-select
 		// view puts it back after drawing.
@@ -105,7 +105,7 @@ public class InGameScreen : Menu
 		// screen while it fades.
 		tState = tempTState;
 		
-		for (int i = 0; i < 20; ++i)
+		for (int i = 0; i < levelNames.Length; ++i)
 		{
 			percentage[i] = PreviewLabs.PlayerPrefs.GetFloat(levelNames[i] + "Percentage");
 		}

@@ -35,9 +35,8 @@ public class MenuTransition : MonoBehaviour {
             Rocks = GameObject.Find("Rocks");
         }
 
-        // Value 1 matches MScreens.MAIN, so asking for the middle screen first takes the 1 s idle
-        // path.
-        oldCurrentScreen = 1; //middle screen.
+        // Asking for the middle screen first takes the 1 s idle path.
+        oldCurrentScreen = (int)MScreens.MAIN;
         //start camera at middle
         currentCamPos = screenTwoCamX;
         cScreen = MScreens.MAIN;
