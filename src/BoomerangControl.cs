@@ -167,7 +167,7 @@ public class BoomerangControl : MonoBehaviour
 					
 					CameraControl.manualZoom = false;
 			
-					((Transform)selectedTransform).collider.enabled = false;
+					selectedTransform.collider.enabled = false;
 										
 					if(BoomerangType.GetInstance.currentType != BoomerangType.BoomType.SPLIT)
 						selectedTransform = BoomerangType.GetInstance.currentBoomerang.transform.GetChild(0);
@@ -178,14 +178,14 @@ public class BoomerangControl : MonoBehaviour
 						selectedTransform = BoomerangType.GetInstance.currentBoomerang.transform.GetChild(2).GetChild(0);
 					}
 					
-					((Transform)selectedTransform).collider.enabled = false;
+					selectedTransform.collider.enabled = false;
 					
 					// Recorded before the 0.4 scale is set, so BoomerangNext restores the scale the
 					// boomerang had.
 					if(selectedTransform.parent.childCount > 0)
-						oldScale = ((Transform)selectedTransform).transform.localScale;
+						oldScale = selectedTransform.localScale;
 					
-					((Transform)selectedTransform).transform.localScale = new Vector3 (0.4f,0.4f,0.4f);
+					selectedTransform.localScale = new Vector3 (0.4f,0.4f,0.4f);
 					
 					AudioManager.PlayEffect("boomerang_select");
 					
@@ -294,11 +294,11 @@ public class BoomerangControl : MonoBehaviour
 						AudioManager.PlayLoopableEffect("boomerang_flight_loop_main", true, AudioManager.GetSoundVolume() * 0.5f);
 						
 						BoomerangSwitch.hasChecked = false;
-						((Transform)selectedTransform).gameObject.layer = LayerMask.NameToLayer("BoomerangPlay");
+						selectedTransform.gameObject.layer = LayerMask.NameToLayer("BoomerangPlay");
 						if(selectedTransform.parent.childCount > 1)
 						{
-							((Transform)selectedTransform.parent.GetChild(1)).gameObject.layer = LayerMask.NameToLayer("BoomerangPlay");
-							((Transform)selectedTransform.parent.GetChild(2)).gameObject.layer = LayerMask.NameToLayer("BoomerangPlay");
+							selectedTransform.parent.GetChild(1).gameObject.layer = LayerMask.NameToLayer("BoomerangPlay");
+							selectedTransform.parent.GetChild(2).gameObject.layer = LayerMask.NameToLayer("BoomerangPlay");
 						}
 						
 						if(BoomerangType.GetInstance.currentType == BoomerangType.BoomType.SPLIT)
@@ -309,26 +309,26 @@ public class BoomerangControl : MonoBehaviour
 								// Assumes the split group has three boomerangs under the
 								// grandparent.
 								Transform boom = selectedTransform.parent.parent.GetChild(i);
-								((Transform)boom).gameObject.layer = LayerMask.NameToLayer("BoomerangPlay");
+								boom.gameObject.layer = LayerMask.NameToLayer("BoomerangPlay");
 								if(boom.childCount > 0)
 								{
-									((Transform)boom.GetChild(0)).gameObject.layer = LayerMask.NameToLayer("BoomerangPlay");
-									((Transform)boom.GetChild(0)).transform.localScale = new Vector3 (0.1f,0.1f,0.1f);
-									((Transform)boom.GetChild(1)).transform.localScale = new Vector3 (0.15f,0.15f,0.15f);
+									boom.GetChild(0).gameObject.layer = LayerMask.NameToLayer("BoomerangPlay");
+									boom.GetChild(0).localScale = new Vector3 (0.1f,0.1f,0.1f);
+									boom.GetChild(1).localScale = new Vector3 (0.15f,0.15f,0.15f);
 								}
 							}
 						}
 						else
 						{
-							((Transform)selectedTransform).transform.localScale = new Vector3 (0.1f,0.1f,0.1f);
+							selectedTransform.localScale = new Vector3 (0.1f,0.1f,0.1f);
 							
 							if(selectedTransform.parent.childCount > 1)
 							{
-								((Transform)((Transform)selectedTransform).transform.parent.GetChild(1)).transform.localScale = new Vector3 (0.2f,0.2f,0.2f);	
+								selectedTransform.parent.GetChild(1).localScale = new Vector3 (0.2f,0.2f,0.2f);	
 							}
 						}
 					
-						((Transform)selectedTransform).collider.enabled = true;
+						selectedTransform.collider.enabled = true;
 												
 						splitReady();
 						
@@ -385,7 +385,7 @@ public class BoomerangControl : MonoBehaviour
 	
 	private void BoomerangNext()
 	{
-		((Transform)selectedTransform).transform.localScale = oldScale;
+		selectedTransform.localScale = oldScale;
 		selectedTransform = null;
 		GUIBoomerang.changeBoom (false,false);
 	}

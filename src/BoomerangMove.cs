@@ -274,12 +274,12 @@ public class BoomerangMove : MonoBehaviour
 					}
 					
 					// Once a frame, as in the forward flight, whatever the number of pieces left.
-					transform.position = Vector3.Lerp (transform.position,movePositions[currentPosition] + new Vector3(0,0,0),fracJourney);
+					transform.position = Vector3.Lerp (transform.position,movePositions[currentPosition],fracJourney);
 				}
 				else
 				{
 					transform.rotation *= Quaternion.Euler(new Vector3(0, bRotation, 0));
-					transform.position = Vector3.Lerp (transform.position,movePositions[currentPosition]+ new Vector3(0,0,0),fracJourney);
+					transform.position = Vector3.Lerp (transform.position,movePositions[currentPosition],fracJourney);
 				}
 
 				if(fracJourney >= 1.0f)

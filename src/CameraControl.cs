@@ -219,11 +219,11 @@ public class CameraControl : MonoBehaviour
 				// second.
 				if(touchDelta+varianceInDistances <= 1f && speedTouch0 > minPinchSpeed && speedTouch1 > minPinchSpeed)
 				{
-					camera.orthographicSize = Mathf.Lerp(camera.orthographicSize, Mathf.Clamp(camera.orthographicSize + 1*speed, 8.0f, maxZoom), Time.deltaTime * 14f);
+					camera.orthographicSize = Mathf.Lerp(camera.orthographicSize, Mathf.Clamp(camera.orthographicSize + speed, 8.0f, maxZoom), Time.deltaTime * 14f);
 				}
 				if(touchDelta+varianceInDistances > 1f && speedTouch0 > minPinchSpeed && speedTouch1 > minPinchSpeed)
 				{
-					camera.orthographicSize = Mathf.Lerp(camera.orthographicSize, Mathf.Clamp(camera.orthographicSize - 1*speed, 8.0f, maxZoom), Time.deltaTime * 14f);
+					camera.orthographicSize = Mathf.Lerp(camera.orthographicSize, Mathf.Clamp(camera.orthographicSize - speed, 8.0f, maxZoom), Time.deltaTime * 14f);
 				}
 			}
 		}
@@ -241,7 +241,7 @@ public class CameraControl : MonoBehaviour
 		{
 			timeToZoom -= Time.deltaTime;
 			
-			camera.orthographicSize = Mathf.Lerp(camera.orthographicSize, Mathf.Clamp(camera.orthographicSize + 1*percentPerFrame, 8.0f, maxZoom), Time.deltaTime * 14f);
+			camera.orthographicSize = Mathf.Lerp(camera.orthographicSize, Mathf.Clamp(camera.orthographicSize + percentPerFrame, 8.0f, maxZoom), Time.deltaTime * 14f);
 			
 			yield return new WaitForEndOfFrame();
 		}

@@ -70,7 +70,7 @@ public class Collidable : MonoBehaviour {
 			}
 			// A tree hit by the explosive boomerang raises hasHitTree, which sets that tree on
 			// fire.
-			if(transform.transform.name.Contains("Tree") && cObject.name == "BoomerangE") {
+			if(transform.name.Contains("Tree") && cObject.name == "BoomerangE") {
 				// A tree with a parent has played it above.
 				if(transform.parent == null)
 					AudioManager.PlayEffect("explode");
@@ -93,7 +93,7 @@ public class Collidable : MonoBehaviour {
 			Destroy(gameObject.transform.parent.gameObject);
 		} 
 		
-		if(transform.transform.name.Contains("Tree") && BoomerangType.GetInstance.currentBoomerang.name == "BoomerangE") {
+		if(transform.name.Contains("Tree") && BoomerangType.GetInstance.currentBoomerang.name == "BoomerangE") {
 			hasHitTree(name); // triggers boom explosion event 
 		}
 	}

@@ -78,10 +78,8 @@ public class ExplodeBoom : Boomerang
 				// readyMove resets them.
 				if(clickCount == 1)
 				{
-					BoxCollider boom = GetComponent<BoxCollider>();
-					
 					// The enlarged box collider acts as the blast area.
-					boom.size = new Vector3(3,4,2);
+					GetComponent<BoxCollider>().size = new Vector3(3,4,2);
 					
 					hasExploded(this.name);
 				}

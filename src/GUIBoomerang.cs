@@ -295,7 +295,7 @@ public class GUIBoomerang : MonoBehaviour {
 
             // The thrown icon disables itself. OnDisable then removes its listeners, so it gets no
             // more updates or slides.
-            thisObject.gameObject.active = false;
+            thisObject.active = false;
          }
     }
 
@@ -327,8 +327,7 @@ public class GUIBoomerang : MonoBehaviour {
             if (!BoomerangControl.isMoving)
             {
                 Debug.Log("Switch");
-                float vol = AudioManager.GetSoundVolume() * 0.5f;
-                AudioManager.PlayEffect("boomerang_switch", false, vol);
+                AudioManager.PlayEffect("boomerang_switch", false, AudioManager.GetSoundVolume() * 0.5f);
                 // The weapon is hidden for the duration of the swap. SwapBoomerangAnim re-enables
                 // its renderers at the end, except for the four excluded names.
                 BoomerangType.GetInstance.currentBoomerang.SetActiveRecursively(false);

@@ -102,14 +102,14 @@ public class GameGUI : MonoBehaviour
     {
         Debug.Log("Here");
         GameObject alertText = Instantiate(Resources.Load("AlertTextPrefab", typeof(GameObject))) as GameObject;
-        alertText.gameObject.guiText.text = "Tokens Lost!";
+        alertText.guiText.text = "Tokens Lost!";
         alertText.guiText.font.material.color = new Color(1, 1, 1, 1);
 
         // Grows by 0.02 per frame, so from zero scale this takes about 20 frames to reach 0.4.
-        while(alertText.gameObject.transform.localScale.x < 0.4f)
+        while(alertText.transform.localScale.x < 0.4f)
         {
             yield return new WaitForEndOfFrame();
-            alertText.gameObject.transform.localScale += new Vector3(0.02f, 0.02f, 0.02f);
+            alertText.transform.localScale += new Vector3(0.02f, 0.02f, 0.02f);
         }
 
         Color currentColor = alertText.guiText.font.material.color;
@@ -347,8 +347,7 @@ public class GameGUI : MonoBehaviour
             GUI.DrawTexture(new Rect(ScreenRes.ScreenWidth/2 - 550, ScreenRes.ScreenHeight/2.5f - 550, 1100, 1100), backWindow);
             GUI.Label(new Rect(ScreenRes.ScreenWidth/2 - 200, ScreenRes.ScreenHeight/2.8f - 75, 400, 150), LanguageManager.GetText("Achievements Earned"));
 
-            List<AchievementType> curAchievements = new List<AchievementType>();
-            curAchievements = AchievementTracker.GetLevelAchievements();
+            List<AchievementType> curAchievements = AchievementTracker.GetLevelAchievements();
 
             // Each achievement takes 600 units across; the content width is the count times 600,
             // minus 100.

@@ -56,8 +56,7 @@ public class NguiGameGUI : MonoBehaviour {
                 Transform child = starShotButton.GetChild(0);
                 UISlicedSprite spriteComp = child.GetComponent<UISlicedSprite>();
                 Color c = spriteComp.color;
-                Color transparent = new Color(c.r, c.g, c.b, 0.5f);
-                spriteComp.color = transparent;
+                spriteComp.color = new Color(c.r, c.g, c.b, 0.5f);
             }
             catch {
 

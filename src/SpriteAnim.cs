@@ -320,9 +320,8 @@ public class SpriteAnim {
 		startFrame = frameNum;
 
 		//Calculations for UVs 
-		int frame = frameNum;
-		int colNum = frame % colCount;
-		int rowNum = frame / colCount;
+		int colNum = frameNum % colCount;
+		int rowNum = frameNum / colCount;
 		
 		Vector2 offset = new Vector2(colNum * size.x, 1f - size.y - rowNum * size.y);
 		
