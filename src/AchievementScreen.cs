@@ -12,7 +12,7 @@ public class AchievementScreen : Menu
 	Texture2D AchieveIcon;
 	Texture2D AchieveIconNo;
 	
-	Vector2 newScrolPos;
+	Vector2 newScrollPos;
 	
 	int currentAchievement;
 	
@@ -260,9 +260,9 @@ public class AchievementScreen : Menu
 				AudioManager.PlayEffect("boomerang_button");
 				// 6300 is the scroll offset of the last page (9 × 700), so the position and
 				// currentAchievement move together.
-				if(newScrolPos.x < 6300)
+				if(newScrollPos.x < 6300)
 				{
-					newScrolPos.x += 700;
+					newScrollPos.x += 700;
 					currentAchievement ++;
 				}
 			}
@@ -279,9 +279,9 @@ public class AchievementScreen : Menu
 			if(GUI.Button(new Rect(ScreenRes.ScreenWidth/7 - 75,ScreenRes.ScreenHeight/1.8f - 75,150,150),"",mainSkin.customStyles[16]) && canTouch)
 			{
 				AudioManager.PlayEffect("boomerang_button");
-				if(newScrolPos.x > 0)
+				if(newScrollPos.x > 0)
 				{
-					newScrolPos.x -= 700;
+					newScrollPos.x -= 700;
 					currentAchievement --;
 				}
 			}
@@ -345,7 +345,7 @@ public class AchievementScreen : Menu
 			yield return new WaitForEndOfFrame();
 			// CustomDeltaTime is used so the scroll still animates when Time.timeScale is zero, as
 			// in a paused game.
-			scrollPos = Vector2.Lerp(scrollPos,newScrolPos,CustomDeltaTime.deltaTime * 4);
+			scrollPos = Vector2.Lerp(scrollPos,newScrollPos,CustomDeltaTime.deltaTime * 4);
 		}
 	}
 	

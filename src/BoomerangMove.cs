@@ -346,11 +346,11 @@ public class BoomerangMove : MonoBehaviour
 			{
 				// GameObject.Find needs BoomerangGroup1 to BoomerangGroup3 to be active in the
 				// scene. A missing group makes a null here.
-				GameObject a = GameObject.Find("BoomerangGroup"+(i+1).ToString());
+				GameObject group = GameObject.Find("BoomerangGroup"+(i+1).ToString());
 
-				if(a.transform.parent == null)
+				if(group.transform.parent == null)
 				{
-					a.transform.parent = this.gameObject.transform;
+					group.transform.parent = this.gameObject.transform;
 				}
 			}
 		}

@@ -169,7 +169,7 @@ public class BoomerangSwitch : MonoBehaviour {
                     }
             }
 
-			StartCoroutine(hideBoomeranfForFrame());
+			StartCoroutine(hideBoomerangForFrame());
 
             //Enable all Renderers
             Renderer[] bRenders = BoomerangType.GetInstance.currentBoomerang.GetComponentsInChildren<Renderer>();
@@ -199,7 +199,7 @@ public class BoomerangSwitch : MonoBehaviour {
 	/// Moves the new model far off-screen for one frame and then puts it back at its spawn
 	/// position.
 	/// </summary>
-	private IEnumerator hideBoomeranfForFrame() {
+	private IEnumerator hideBoomerangForFrame() {
 		
 		Vector3 oldPos = BoomerangType.GetInstance.currentBoomerang.transform.position;
 		

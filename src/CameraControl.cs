@@ -201,7 +201,7 @@ public class CameraControl : MonoBehaviour
 	}
 
 
-	void cameraZoom()
+	void PinchZoom()
 	{
 		// GetTouch(1) needs two touches, which Update guarantees before calling this.
 		if(Input.GetTouch(0).phase == TouchPhase.Moved)
@@ -260,7 +260,7 @@ public class CameraControl : MonoBehaviour
     /// A tap within 0.25 s of the previous one counts as a double tap. Taps are ignored while a
     /// boomerang flies.
     /// </summary>
-    private void DoubleTapZoom()
+    private void CheckDoubleTap()
     {
 		if(BoomerangControl.isMoving)
 		{
@@ -308,13 +308,13 @@ public class CameraControl : MonoBehaviour
 			return;
 		}
   
-        DoubleTapZoom();
+        CheckDoubleTap();
 		
 		// Sets manualZoom, which CameraContinue checks, so auto zoom and aim reporting pause.
 		if(Input.touchCount > 0 && Input.touchCount == 2)
 		{
 			manualZoom = true;
-			cameraZoom();
+			PinchZoom();
 			StopCoroutine("CameraContinue");
 		}
 	}

@@ -52,18 +52,18 @@ public class Collidable : MonoBehaviour {
 					if(Collectable.coinsCollected > 0) {
 						showAlert();
 						if(Collectable.collectedCoins[0] > 0) {
-							GameObject emitedParticle = Instantiate(Resources.Load("ParticleCoinLoss"), cObject.transform.position + new Vector3(0, 2, 0), Quaternion.Euler(0, 0, 0)) as GameObject;
+							GameObject emittedParticle = Instantiate(Resources.Load("ParticleCoinLoss"), cObject.transform.position + new Vector3(0, 2, 0), Quaternion.Euler(0, 0, 0)) as GameObject;
 							// Emits one particle per token of that type, so 3 collected nCoins
 							// emit 3 particles 2 units above the boomerang.
-							emitedParticle.particleSystem.Emit(Collectable.collectedCoins[0]);
+							emittedParticle.particleSystem.Emit(Collectable.collectedCoins[0]);
 						}
 						if(Collectable.collectedCoins[1] > 0) {
-							GameObject emitedParticle = Instantiate(Resources.Load("ParticleCoinLossFading"), cObject.transform.position + new Vector3(0, 2, 0), Quaternion.Euler(0, 0, 0)) as GameObject;
-							emitedParticle.particleSystem.Emit(Collectable.collectedCoins[1]);
+							GameObject emittedParticle = Instantiate(Resources.Load("ParticleCoinLossFading"), cObject.transform.position + new Vector3(0, 2, 0), Quaternion.Euler(0, 0, 0)) as GameObject;
+							emittedParticle.particleSystem.Emit(Collectable.collectedCoins[1]);
 						}
 						if(Collectable.collectedCoins[2] > 0) {
-							GameObject emitedParticle = Instantiate(Resources.Load("ParticleCoinLossMoving"), cObject.transform.position + new Vector3(0, 2, 0), Quaternion.Euler(0, 0, 0)) as GameObject;
-							emitedParticle.particleSystem.Emit(Collectable.collectedCoins[2]);
+							GameObject emittedParticle = Instantiate(Resources.Load("ParticleCoinLossMoving"), cObject.transform.position + new Vector3(0, 2, 0), Quaternion.Euler(0, 0, 0)) as GameObject;
+							emittedParticle.particleSystem.Emit(Collectable.collectedCoins[2]);
 						}
 					}
 				}
@@ -84,11 +84,11 @@ public class Collidable : MonoBehaviour {
 		hasHit = false;
 	}
 	
-	private void TriggerEnter(string goGame) { // called from BoomerangMovement class
-		hasCollided(goGame);
+	private void TriggerEnter(string objectName) { // called from BoomerangMovement class
+		hasCollided(objectName);
 		// Instantiated copies carry the "(Clone)" suffix, so this matches a spawned explosive
 		// boomerang.
-		if(transform.parent != null && goGame == "BoomerangE(Clone)" &&
+		if(transform.parent != null && objectName == "BoomerangE(Clone)" &&
 			transform.parent.name.Contains("Rock")) {
 			Destroy(gameObject.transform.parent.gameObject);
 		} 

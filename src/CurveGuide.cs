@@ -44,10 +44,10 @@ public class CurveGuide : MonoBehaviour
 
 		for(int i = 0; i < mMaxPoints; i++)
 		{
-			float a = 2.0f * Mathf.PI * i / mMaxPoints;
+			float angle = 2.0f * Mathf.PI * i / mMaxPoints;
 			// Point 0 is the boomerang, the half-way point is height units out along local x and the
 			// loop is width units across along local z.
-			Vector3 local = new Vector3(curve.height * 0.5f * (1.0f - Mathf.Cos(a)), 0, curve.width * 0.5f * Mathf.Sin(a));
+			Vector3 local = new Vector3(curve.height * 0.5f * (1.0f - Mathf.Cos(angle)), 0, curve.width * 0.5f * Mathf.Sin(angle));
 			points[i] = transform.position + transform.rotation * local;
 		}
 

@@ -10,7 +10,7 @@ public class FacebookScreen : Menu
 {
 	GUISkin mainSkin;
 	Vector2 scrollPosition;
-	Vector2 newScrolPos;
+	Vector2 newScrollPos;
 	
 	Hashtable results = new Hashtable();
 	
@@ -176,10 +176,10 @@ public class FacebookScreen : Menu
 			AudioManager.PlayEffect("boomerang_button");
 			// 11000 lies between the offsets of page 19 (10800) and page 20 (11400), so the last
 			// step reaches page 19 and stops.
-			if(newScrolPos.x < 11000)
+			if(newScrollPos.x < 11000)
 			{
 				currentScore ++;
-				newScrolPos.x += 600;
+				newScrollPos.x += 600;
 			}
 		}
 		if(currentScore == 19)
@@ -194,10 +194,10 @@ public class FacebookScreen : Menu
 		if(GUI.Button(new Rect(ScreenRes.ScreenWidth/5 - 75,ScreenRes.ScreenHeight/1.6f - 75,150,150),"",mainSkin.customStyles[16]) && canTouch)
 		{
 			AudioManager.PlayEffect("boomerang_button");
-			if(newScrolPos.x > 0)
+			if(newScrollPos.x > 0)
 			{
 				currentScore --;
-				newScrolPos.x -= 600;
+				newScrollPos.x -= 600;
 			}
 		}
 		if(currentScore == 0)
@@ -361,7 +361,7 @@ public class FacebookScreen : Menu
 			yield return new WaitForEndOfFrame();
 			// Uses Time.deltaTime, so unlike the achievement screen this scroll stops while
 			// Time.timeScale is zero.
-			scrollPosition = Vector2.Lerp(scrollPosition,newScrolPos,Time.deltaTime * 4);
+			scrollPosition = Vector2.Lerp(scrollPosition,newScrollPos,Time.deltaTime * 4);
 		}
 	}
 	

@@ -27,7 +27,7 @@ public class GameGUI : MonoBehaviour
     public static bool achievementEarned = false;
     public static bool starShotEnabled = false;
 
-    private Vector2 newScrolPos;
+    private Vector2 newScrollPos;
     private GUIStyle[] gStyles;
 
     private GameObject level, oldLevel;
@@ -374,18 +374,18 @@ public class GameGUI : MonoBehaviour
                     AudioManager.PlayEffect("boomerang_button");
                     // Paging is in whole 600-unit steps, kept within 0 and the last entry;
                     // menuMove eases scrollPosition toward the target.
-                    if (newScrolPos.x < 600 * (curAchievements.Count - 1))
+                    if (newScrollPos.x < 600 * (curAchievements.Count - 1))
                     {
-                        newScrolPos.x += 600;
+                        newScrollPos.x += 600;
                     }
                 }
 
                 if (GUI.Button(new Rect(ScreenRes.ScreenWidth / 4 - 75, ScreenRes.ScreenHeight / 1.95f - 75, 150, 150), string.Empty, mainSkin.customStyles[9]))
                 {
                     AudioManager.PlayEffect("boomerang_button");
-                    if (newScrolPos.x > 0)
+                    if (newScrollPos.x > 0)
                     {
-                        newScrolPos.x -= 600;
+                        newScrollPos.x -= 600;
                     }
                 }
             }
@@ -446,9 +446,9 @@ public class GameGUI : MonoBehaviour
         while (true)
         {
             yield return new WaitForEndOfFrame();
-            // The Lerp runs each frame, so the view eases toward newScrolPos and never quite lands
+            // The Lerp runs each frame, so the view eases toward newScrollPos and never quite lands
             // on it.
-            scrollPosition = Vector2.Lerp(scrollPosition, newScrolPos, Time.deltaTime * 4);
+            scrollPosition = Vector2.Lerp(scrollPosition, newScrollPos, Time.deltaTime * 4);
         }
     }
 }

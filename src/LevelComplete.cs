@@ -297,11 +297,11 @@ public class LevelComplete : Menu
 					}
 				}
 				
-				int num = BoomerangSwitch.startLevelBooms[i];
+				int boomType = BoomerangSwitch.startLevelBooms[i];
 
-				if(num == 0)
+				if(boomType == 0)
 					GUI.DrawTexture(new Rect(boomXPos, ScreenRes.ScreenHeight / 2.25f + boomYPos, 120, 120), normalBoom);
-				else if (num == 1)
+				else if (boomType == 1)
 					GUI.DrawTexture(new Rect(boomXPos, ScreenRes.ScreenHeight / 2.25f + boomYPos, 120, 120), splitBoom);
 				else
 					GUI.DrawTexture(new Rect(boomXPos, ScreenRes.ScreenHeight / 2.25f + boomYPos, 120, 120), exBoom);
@@ -321,22 +321,22 @@ public class LevelComplete : Menu
 			
 			// Star display thresholds here (80, 90, 100) match the stored star score
 			// thresholds in Start (80, 90).
-			float t = PlayerPrefs.GetFloat(LevelLoad.lastLevelLoaded +"lPercentage");
+			float percentage = PlayerPrefs.GetFloat(LevelLoad.lastLevelLoaded +"lPercentage");
 			
-			if(t >= 0 && t < 80)
+			if(percentage >= 0 && percentage < 80)
 				GUI.DrawTexture(new Rect(ScreenRes.ScreenWidth / 2 - 100 - starSize[2].x / 2, ScreenRes.ScreenHeight / 6.0f - (starSize[2].y / 2), starSize[2].x, starSize[2].y), normalStar);
-			else if(t >= 80 && t < 90)
+			else if(percentage >= 80 && percentage < 90)
 			{
 				GUI.DrawTexture(new Rect(ScreenRes.ScreenWidth / 2 - starSize[0].x / 2, ScreenRes.ScreenHeight / 6.0f - ((starSize[0].y / 2) - 50), starSize[0].x, starSize[0].y), normalStar);
 				GUI.DrawTexture(new Rect(ScreenRes.ScreenWidth / 2 - 100 - starSize[2].x / 2, ScreenRes.ScreenHeight / 6.0f - (starSize[2].y / 2), starSize[2].x, starSize[2].y), normalStar);
 			}
-			else if(t >= 90 && t <= 99)
+			else if(percentage >= 90 && percentage <= 99)
 			{
 				GUI.DrawTexture(new Rect(ScreenRes.ScreenWidth / 2 - starSize[0].x / 2, ScreenRes.ScreenHeight / 6.0f - ((starSize[0].y / 2) - 50), starSize[0].x, starSize[0].y), normalStar);
 				GUI.DrawTexture(new Rect(ScreenRes.ScreenWidth / 2 + 100 - starSize[1].x / 2, ScreenRes.ScreenHeight / 6.0f - (starSize[1].y / 2), starSize[1].x, starSize[1].y), normalStar);
 				GUI.DrawTexture(new Rect(ScreenRes.ScreenWidth / 2 - 100 - starSize[2].x / 2, ScreenRes.ScreenHeight / 6.0f - (starSize[2].y / 2), starSize[2].x, starSize[2].y), normalStar);
 			}
-			else if(t == 100)
+			else if(percentage == 100)
 			{
 				// Three plain stars until the 100 percent pulse reaches its peak, then the special
 				// star texture.
@@ -368,19 +368,19 @@ public class LevelComplete : Menu
 			
 					AudioManager.PlayEffect("boomerang_button");
 
-					int temp = LevelLoad.currentLevelLoaded;
-					string tempString = LevelLoad.lastLevelLoaded;
+					int levelIndex = LevelLoad.currentLevelLoaded;
+					string levelName = LevelLoad.lastLevelLoaded;
 					
 					// Levels up to index 20 load the next one; "LevelTwenty" goes to the
 					// congratulations state instead.
-					if(temp < 21)
+					if(levelIndex < 21)
 					{
 						StartCoroutine(LoadingLevel(LevelLoad.currentLevelLoaded +1));
 						tempCState = CompleteState.Loading;
 						StartCoroutine(menuFadeOut("LevelComplete", "LevelComplete", true));
 					}
 					
-					if(tempString == "LevelTwenty")
+					if(levelName == "LevelTwenty")
 					{
 						tempCState = CompleteState.Finished;
 						StartCoroutine(menuFadeOut("LevelComplete", "LevelComplete", false));
@@ -427,12 +427,12 @@ public class LevelComplete : Menu
 					
 					AudioManager.PlayEffect("boomerang_button");
 
-					int temp = LevelLoad.currentLevelLoaded;
+					int levelIndex = LevelLoad.currentLevelLoaded;
 					
 					// Cleared before reloading so fire objects from this run are not carried into
 					// the replay.
 					FireManager.fireObjects.Clear();
-					StartCoroutine(LoadingLevel(temp));
+					StartCoroutine(LoadingLevel(levelIndex));
 					tempCState = CompleteState.Loading;
 					StartCoroutine(menuFadeOut("LevelComplete", "LevelComplete", true));
 	
@@ -484,11 +484,11 @@ public class LevelComplete : Menu
 					}
 				}
 				
-				int num = BoomerangSwitch.startLevelBooms[i];
+				int boomType = BoomerangSwitch.startLevelBooms[i];
 				
-				if(num == 0)
+				if(boomType == 0)
 					GUI.DrawTexture(new Rect(boomXPos, ScreenRes.ScreenHeight / 2.1f + boomYPos, 120, 120), normalBoom);
-				else if (num == 1)
+				else if (boomType == 1)
 					GUI.DrawTexture(new Rect(boomXPos, ScreenRes.ScreenHeight / 2.1f + boomYPos, 120, 120), splitBoom);
 				else
 					GUI.DrawTexture(new Rect(boomXPos, ScreenRes.ScreenHeight / 2.1f + boomYPos, 120, 120), exBoom);
@@ -515,10 +515,10 @@ public class LevelComplete : Menu
 					AudioManager.PlayEffect("boomerang_button");
 					BoomerangType.boomerangCount = 5;
 
-					int temp = LevelLoad.currentLevelLoaded;
+					int levelIndex = LevelLoad.currentLevelLoaded;
 					
 					FireManager.fireObjects.Clear();
-					StartCoroutine(LoadingLevel(temp));
+					StartCoroutine(LoadingLevel(levelIndex));
 					tempCState = CompleteState.Loading;
 					StartCoroutine(menuFadeOut("LevelComplete", "LevelComplete", true));
 	

@@ -104,11 +104,11 @@ public class Menu : MonoBehaviour  {
 	}
 
 	private IEnumerator FadeSoundOut(){
-		GameObject aObject = GameObject.Find("AudioObject");
-		if(aObject != null){
-			while(aObject.audio.volume > 0){
+		GameObject audioObject = GameObject.Find("AudioObject");
+		if(audioObject != null){
+			while(audioObject.audio.volume > 0){
 				yield return new WaitForEndOfFrame();
-				aObject.audio.volume -= 0.005f;
+				audioObject.audio.volume -= 0.005f;
 			}
 		}
 	}
@@ -118,8 +118,8 @@ public class Menu : MonoBehaviour  {
 	/// <summary>
 	/// Loading the level.
 	/// </summary>
-	/// <param name="levelName">Level name.</param>
-	public IEnumerator LoadingLevel(int levelName){
+	/// <param name="levelIndex">Level index.</param>
+	public IEnumerator LoadingLevel(int levelIndex){
 		// Unlike the string overload, this one does not fade the sound.
 		startTime = CustomDeltaTime.timeAtCurrentFrame;
 		while(CustomDeltaTime.timeAtCurrentFrame < startTime + 4f){
@@ -129,7 +129,7 @@ public class Menu : MonoBehaviour  {
 		BoomerangType.boomerangCount = 5;
 		Collectable.coinObjects.Clear();
 		FireManager.fireObjects.Clear();
-		Application.LoadLevel(levelName);
+		Application.LoadLevel(levelIndex);
 	}
 
 	/// <summary>

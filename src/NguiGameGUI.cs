@@ -7,7 +7,7 @@ public class NguiGameGUI : MonoBehaviour {
     public static bool isStarShot = false;
 
     BoomerangControl.bMove disableStarshot;
-    GUIBoomerang.ChangeBoom disableStarshot2;
+    GUIBoomerang.ChangeBoom disableStarshotOnChangeBoom;
     GUIBoomerang.ChangeBoom disableStarshotOnCancel;
     GameReset.Reset flashStarshot;
 
@@ -50,10 +50,10 @@ public class NguiGameGUI : MonoBehaviour {
         // the empty catch lets panels without that child continue.
         if (Application.loadedLevel != 3 && Application.loadedLevel != 5 && Application.loadedLevel != 6 && Application.loadedLevel != 2) {
             try {
-                Transform starShotButton = transform.FindChild("HelpButton");
+                Transform helpButton = transform.FindChild("HelpButton");
 
-                starShotButton.collider.enabled = false;
-                Transform child = starShotButton.GetChild(0);
+                helpButton.collider.enabled = false;
+                Transform child = helpButton.GetChild(0);
                 UISlicedSprite spriteComp = child.GetComponent<UISlicedSprite>();
                 Color c = spriteComp.color;
                 spriteComp.color = new Color(c.r, c.g, c.b, 0.5f);
@@ -72,7 +72,7 @@ public class NguiGameGUI : MonoBehaviour {
 
         // Both handlers subscribe to changeBoom, so one event clears the highlight and turns the
         // star shot off.
-        disableStarshot2 += (bool dir, bool back) => {
+        disableStarshotOnChangeBoom += (bool dir, bool back) => {
             Debug.Log("Trying to Disable starshot");
             HighlightStarShot(false);
             DisableStarShot();
@@ -90,14 +90,14 @@ public class NguiGameGUI : MonoBehaviour {
         BoomerangControl.startBMove += disableStarshot;
         GUIBoomerang.changeBoom += disableStarshotOnCancel;
         GameReset.loseEvent += flashStarshot;
-        GUIBoomerang.changeBoom += disableStarshot2;
+        GUIBoomerang.changeBoom += disableStarshotOnChangeBoom;
     }
 
     private void DestroyListeners() {
         BoomerangControl.startBMove -= disableStarshot;
         GUIBoomerang.changeBoom -= disableStarshotOnCancel;
         GameReset.loseEvent -= flashStarshot;
-        GUIBoomerang.changeBoom -= disableStarshot2;
+        GUIBoomerang.changeBoom -= disableStarshotOnChangeBoom;
     }
 
     void OnDestroy() {
@@ -166,8 +166,8 @@ public class NguiGameGUI : MonoBehaviour {
         if (transform.FindChild("StarShotHighlight") == null) return;
         if (autoStartStarShotFlash && !highlight) return;
 
-        foreach (UISlicedSprite UIImageObject in transform.FindChild("StarShotHighlight").GetComponentsInChildren<UISlicedSprite>()) {
-            UIImageObject.enabled = highlight;
+        foreach (UISlicedSprite sprite in transform.FindChild("StarShotHighlight").GetComponentsInChildren<UISlicedSprite>()) {
+            sprite.enabled = highlight;
         }
 
         foreach (UILabel label in transform.FindChild("StarShotHighlight").GetComponentsInChildren<UILabel>()) {
@@ -176,8 +176,8 @@ public class NguiGameGUI : MonoBehaviour {
 
         // Button and highlight are shown exclusively: enabling one hides the other's sprites and
         // labels.
-        foreach (UISlicedSprite UIImageObject in transform.FindChild("StarShotButton").GetComponentsInChildren<UISlicedSprite>()) {
-            UIImageObject.enabled = !highlight;
+        foreach (UISlicedSprite sprite in transform.FindChild("StarShotButton").GetComponentsInChildren<UISlicedSprite>()) {
+            sprite.enabled = !highlight;
         }
 
         foreach (UILabel label in transform.FindChild("StarShotButton").GetComponentsInChildren<UILabel>()) {

@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class StarShotUpdate : MonoBehaviour
 {
-	UILabel text;
+	UILabel label;
 
 	void Start()
 	{
-		text = GetComponent<UILabel>();
+		label = GetComponent<UILabel>();
 	}
 
 	/// <summary>
@@ -14,6 +14,6 @@ public class StarShotUpdate : MonoBehaviour
 	/// </summary>
 	void Update()
 	{
-		text.text = StarShotManager.GetStarShots().ToString ();
+		label.text = StarShotManager.GetStarShots().ToString ();
 	}
 }

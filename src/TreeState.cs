@@ -44,14 +44,14 @@ public class TreeState : MonoBehaviour {
 	/// </summary>
 	private void ChangeState(string name) {
 		if(this.name == name) {
-			BoxCollider BCollider = transform.GetComponent<BoxCollider>();
+			BoxCollider boxCollider = transform.GetComponent<BoxCollider>();
 			// This check runs before the state change below, so a first hit never takes this
 			// branch.
 			if(currentState == treeState.FIRE) {
-				if(BCollider != null) {
+				if(boxCollider != null) {
 					Debug.Log(currentState);
-					BCollider.isTrigger = false;
-					BCollider.size = new Vector3(10, 10, 1);
+					boxCollider.isTrigger = false;
+					boxCollider.size = new Vector3(10, 10, 1);
 					startExplode(this.name);
 				}
 			}
@@ -59,7 +59,7 @@ public class TreeState : MonoBehaviour {
 			if(!stateChanged) {
 				stateChanged = true;
 				currentState = treeState.FIRE;
-				BCollider.collider.enabled = false;
+				boxCollider.collider.enabled = false;
 				startExplode(this.name);
 			}
 		}

@@ -35,14 +35,14 @@ public class UIViewport : MonoBehaviour
     {
         if (topLeft != null && bottomRight != null)
         {
-            Vector3 v0 = sourceCamera.WorldToScreenPoint(topLeft.position);
-            Vector3 v1 = sourceCamera.WorldToScreenPoint(bottomRight.position);
+            Vector3 tl = sourceCamera.WorldToScreenPoint(topLeft.position);
+            Vector3 br = sourceCamera.WorldToScreenPoint(bottomRight.position);
 
             // Viewport rect in 0..1 screen fractions. Screen y grows upward, so the bottom-right
-            // marker gives y. Example: v0 (100,600), v1 (500,200) on 1000x800 gives (0.1, 0.25,
+            // marker gives y. Example: tl (100,600), br (500,200) on 1000x800 gives (0.1, 0.25,
             // 0.4, 0.5).
-            Rect rect = new Rect(v0.x / Screen.width, v1.y / Screen.height,
-                (v1.x - v0.x) / Screen.width, (v0.y - v1.y) / Screen.height);
+            Rect rect = new Rect(tl.x / Screen.width, br.y / Screen.height,
+                (br.x - tl.x) / Screen.width, (tl.y - br.y) / Screen.height);
 
             // Orthographic size shrinks with the rect height, so a half-height rect gets half of
             // fullSize.
