@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using PlayerPrefs = PreviewLabs.PlayerPrefs;
 
-// Issue 6, jobs 1-6: aim and throw, tokens, obstacles, split and explosive boomerangs, queue and swap,
+// Aim and throw, tokens, obstacles, split and explosive boomerangs, queue and swap,
 // played with the player's commands on the level layout of player/Scenes.cs.
 public class ThrowTests
 {
