@@ -21,9 +21,9 @@ public class MovingCoin : Collectable {
 	protected override void Start() {
 		coinScore = 200;
 		Collectable.coinObjects.Add(gameObject);
-		GameObject coin = Resources.Load("ParticleCoin", typeof(GameObject)) as GameObject;
-		GameObject particleLoss = Instantiate(coin, transform.position, Quaternion.Euler(-90, 0, 0)) as GameObject;
-		particleLoss.transform.parent = gameObject.transform;
+		GameObject particlePrefab = Resources.Load("ParticleCoin", typeof(GameObject)) as GameObject;
+		GameObject particle = Instantiate(particlePrefab, transform.position, Quaternion.Euler(-90, 0, 0)) as GameObject;
+		particle.transform.parent = gameObject.transform;
 		setMaxCoinScore(coinScore);
 	}
 	

@@ -18,9 +18,9 @@ public class NormalCoin : Collectable {
 		Collectable.coinObjects.Add(gameObject);
 		SetUpListeners();
 		setMaxCoinScore(coinScore);
-		GameObject coin = Resources.Load("ParticleCoin", typeof(GameObject)) as GameObject;
-		GameObject particleLoss = Instantiate(coin, transform.position, Quaternion.Euler(-90, 0, 0)) as GameObject;
-		particleLoss.transform.parent = gameObject.transform;
+		GameObject particlePrefab = Resources.Load("ParticleCoin", typeof(GameObject)) as GameObject;
+		GameObject particle = Instantiate(particlePrefab, transform.position, Quaternion.Euler(-90, 0, 0)) as GameObject;
+		particle.transform.parent = gameObject.transform;
 	}
 	
 	void SetUpListeners() {
